@@ -1,0 +1,46 @@
+using System;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+using UnityEngine;
+
+public class PVPManager : MonoBehaviour {
+	public static PVPManager instance;
+	public pvpAccount pvp = new pvpAccount();
+
+	public void GetOtherInfo() {
+		if( !EncryptedPlayerPrefs.HasKey( "pvpAccount" ) )
+		{
+			instance.pvp.Initialize();
+
+			BinaryFormatter bf = new BinaryFormatter();
+			MemoryStream ms = new MemoryStream();
+			bf.Serialize( ms, instance.pvp );
+			EncryptedPlayerPrefs.SetString( "pvpAccount", Convert.ToBase64String( ms.GetBuffer() ) );
+		}
+		
+		string savedAccount = EncryptedPlayerPrefs.GetString("pvpAccount");
+		
+		if( !string.IsNullOrEmpty( savedAccount ) )
+		{
+			BinaryFormatter bf = new BinaryFormatter();
+			MemoryStream ms = new MemoryStream( Convert.FromBase64String( savedAccount ) );
+			instance.pvp = ( pvpAccount ) bf.Deserialize( ms );
+		}
+	}
+
+	public void saveOtherInfo()
+	{
+		saveValue();
+		BinaryFormatter bf = new BinaryFormatter();
+		MemoryStream ms = new MemoryStream();
+		bf.Serialize(ms, instance.pvp);
+		EncryptedPlayerPrefs.SetString("pvpAccount", Convert.ToBase64String(ms.GetBuffer()));
+		EncryptedPlayerPrefs.Save();
+	}
+
+	private void saveValue()
+	{
+
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class resultAnimCtrl : MonoBehaviour
+{
+	public void restartAnim()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The result method has an empty body, so calling it does nothing.
+/// </summary>
+public class officalResult : MonoBehaviour
+{
+	public void OfficailRaceResult()
+	{
+	}
+}
