@@ -41,14 +41,14 @@ public class AchieveItem : MonoBehaviour {
             // Reward_Num goes through decimal and its string form to build a BigInteger; a value
             // with a fractional part would not parse here.
             decimal temp = (decimal)AchieveStorage.Get(info.currentid).Reward_Num;
-			BigInteger bi = new BigInteger (temp.ToString());
+			BigInteger bi = BigInteger.Parse (temp.ToString());
             MonoSingleton<GameManager>.instance.gameUi.plusBigExpCount(bi);
 		} else if (info.rType == 2) {
             double temp = AchieveStorage.Get(info.currentid).Reward_Num;
             MonoSingleton<GameManager>.instance.gameUi.plusCoinNoCounting(temp);
         } else {
 			decimal temp = (decimal)AchieveStorage.Get(info.currentid).Reward_Num;
-			BigInteger bi = new BigInteger (temp.ToString());
+			BigInteger bi = BigInteger.Parse (temp.ToString());
             MonoSingleton<GameManager>.instance.gameUi.plusBigDollarCount(bi);
 		}
         

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Garage screen controller. Car ids start at 3000 and map to slot index id - 3000; the dot row has
@@ -391,8 +392,8 @@ public class CarChangeCtrl : MonoBehaviour
                 // overflow. For example 5000 × 1000 = 5,000,000, then two discount abilities
                 // (4006, 4145) are applied in this order. The same sum is used in changeCarValue
                 // and checkMainTestDollar, so they must stay matched.
-                BigInteger binA = new BigInteger(_mItem.Buy_Dollar.ToString());
-                BigInteger binB = new BigInteger(_mItem.Buy_Dollar_X.ToString());
+                BigInteger binA = BigInteger.Parse(_mItem.Buy_Dollar.ToString());
+                BigInteger binB = BigInteger.Parse(_mItem.Buy_Dollar_X.ToString());
                 BigInteger bigBuy = binA * binB;
                 bigBuy = MonoSingleton<GameManager>.instance.getEpicMinusAbility(bigBuy, 4006);
                 bigBuy = MonoSingleton<GameManager>.instance.getMaterialMinusAbility4145(bigBuy, 4145);
@@ -574,8 +575,8 @@ public class CarChangeCtrl : MonoBehaviour
             if (_tr.name.Equals(mCar.ToString()))
             {
                 
-                BigInteger binA = new BigInteger(mItem.Buy_Dollar.ToString());
-                BigInteger binB = new BigInteger(mItem.Buy_Dollar_X.ToString());
+                BigInteger binA = BigInteger.Parse(mItem.Buy_Dollar.ToString());
+                BigInteger binB = BigInteger.Parse(mItem.Buy_Dollar_X.ToString());
                 BigInteger bigBuy = binA * binB;
                 bigBuy = MonoSingleton<GameManager>.instance.getEpicMinusAbility(bigBuy, 4006);
                 bigBuy = MonoSingleton<GameManager>.instance.getMaterialMinusAbility4145(bigBuy, 4145);
@@ -680,8 +681,8 @@ public class CarChangeCtrl : MonoBehaviour
                 btns[1].SetActive(true);
 
             carStorage.Item _mItem = carStorage.Get(mCarId);
-            BigInteger binA = new BigInteger(_mItem.Buy_Dollar.ToString());
-            BigInteger binB = new BigInteger(_mItem.Buy_Dollar_X.ToString());
+            BigInteger binA = BigInteger.Parse(_mItem.Buy_Dollar.ToString());
+            BigInteger binB = BigInteger.Parse(_mItem.Buy_Dollar_X.ToString());
             BigInteger bigBuy = binA * binB;
             bigBuy = MonoSingleton<GameManager>.instance.getEpicMinusAbility(bigBuy, 4006);
             bigBuy = MonoSingleton<GameManager>.instance.getMaterialMinusAbility4145(bigBuy, 4145);

@@ -2,8 +2,6 @@ using System;
 
 using UnityEngine;
 
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Panel for the three timed event races. Slot order in the arrays is 0 = first drag race, 1 =

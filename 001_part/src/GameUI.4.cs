@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using myDefine;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 public partial class GameUI : MonoBehaviour
 {
@@ -463,7 +463,7 @@ public partial class GameUI : MonoBehaviour
 
                 totalAudienceDollar = System.Math.Round(totalAudienceDollar, 0);
 
-                BigInteger mBigDollar = new BigInteger(totalAudienceDollar.ToString());
+                BigInteger mBigDollar = BigInteger.Parse(totalAudienceDollar.ToString());
 
                 BigInteger mTemp = _trackItem.RewardD1Big;
                 temp2.Find("Label_Num").GetComponent<UILabel>().text = Utility.ChangeMoney(mTemp.ToString());
@@ -642,7 +642,7 @@ public partial class GameUI : MonoBehaviour
 
                 totalAudienceDollar = System.Math.Round(totalAudienceDollar, 0);
 
-                BigInteger mBigDollar = new BigInteger(totalAudienceDollar.ToString());
+                BigInteger mBigDollar = BigInteger.Parse(totalAudienceDollar.ToString());
 
                 BigInteger mTemp = _trackItem.RewardD1Big;
                 temp2.Find("Label_Num").GetComponent<UILabel>().text = Utility.ChangeMoney(mTemp.ToString());

@@ -1,12 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using JsonFx.Json;
 using System;
 using System.Numerics;
-using ExitGames.Client.Photon;
 
 public partial class GameUI: MonoBehaviour {
 
@@ -114,7 +111,7 @@ public partial class GameUI: MonoBehaviour {
 		// Rounded to a whole number first, because BigInteger cannot parse a string with a decimal
 		// point.
 		dollar = Math.Round(dollar,0);
-		BigInteger target = new BigInteger( dollar.ToString() );
+		BigInteger target = BigInteger.Parse( dollar.ToString() );
 		BigInteger total = GV.bigDollar;
 
 		// True when the funds cover the price, including an exact match.
@@ -248,8 +245,8 @@ public partial class GameUI: MonoBehaviour {
 
 		item = carStorage.Get( id );
 
-		BigInteger bTemp = new BigInteger( item.Buy_Dollar.ToString() );
-		BigInteger bTemp2 = new BigInteger( item.Buy_Dollar_X.ToString() );
+		BigInteger bTemp = BigInteger.Parse( item.Buy_Dollar.ToString() );
+		BigInteger bTemp2 = BigInteger.Parse( item.Buy_Dollar_X.ToString() );
 		// Base price times multiplier as BigInteger, e.g. 1200 x 1000 = 1,200,000. Discounts are
 		// then applied in order: epic ability, then material ability.
 		carbuyDollar = bTemp * bTemp2;
@@ -276,8 +273,8 @@ public partial class GameUI: MonoBehaviour {
 
 		item = crewStorage.Get( id );
 
-		BigInteger bTemp = new BigInteger( item.Buy_Dollar.ToString() );
-		BigInteger bTemp2 = new BigInteger( item.Buy_Dollar_X.ToString() );
+		BigInteger bTemp = BigInteger.Parse( item.Buy_Dollar.ToString() );
+		BigInteger bTemp2 = BigInteger.Parse( item.Buy_Dollar_X.ToString() );
 		crewbuyDollar = bTemp * bTemp2;
 
 		crewbuyDollar = MonoSingleton<GameManager>.instance.getEpicMinusAbility(crewbuyDollar,4005);

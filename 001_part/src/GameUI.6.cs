@@ -1,14 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Numerics;
-using UnityEngine.SceneManagement;
-using UnityStandardAssets.ImageEffects;
-using UnityEngine.Advertisements;
-using I2.Loc;
-using Tapjoy;
 
 
 public partial class GameUI : MonoBehaviour {
@@ -338,7 +332,7 @@ public partial class GameUI : MonoBehaviour {
 		// the BigInteger is parsed from the decimal's string form and a fractional string would
 		// not parse.
 		decimal price = Math.Round((decimal)set1UpgradeDollarCount(index), 0);
-		BigInteger cost = new BigInteger(price.ToString());
+		BigInteger cost = BigInteger.Parse(price.ToString());
 		return GV.bigDollar - cost >= 0;
 	}
 
@@ -356,7 +350,7 @@ public partial class GameUI : MonoBehaviour {
 
 	public bool set2UpgradeDollarCheck(int index) {
 		decimal price = Math.Round((decimal)set2UpgradeDollarCount(index), 0);
-		BigInteger cost = new BigInteger(price.ToString());
+		BigInteger cost = BigInteger.Parse(price.ToString());
 		return GV.bigDollar - cost >= 0;
 	}
 
@@ -388,7 +382,7 @@ public partial class GameUI : MonoBehaviour {
 		// matches the amount that was tested against GV.bigDollar, provided nothing changes the
 		// level in between.
 		decimal price = Math.Round((decimal)set1UpgradeDollarCount(idx), 0);
-		minusBigDollarCount(new BigInteger(price.ToString()));
+		minusBigDollarCount(BigInteger.Parse(price.ToString()));
 
 		// The element is copied out, incremented and written back. If EpicInfo is a value type,
 		// incrementing a copy alone would not change the stored list entry.
@@ -410,7 +404,7 @@ public partial class GameUI : MonoBehaviour {
 		}
 
 		decimal price = Math.Round((decimal)set2UpgradeDollarCount(idx), 0);
-		minusBigDollarCount(new BigInteger(price.ToString()));
+		minusBigDollarCount(BigInteger.Parse(price.ToString()));
 
 		// Unlike set 1, this increments through the indexer directly and does not write the
 		// element back.

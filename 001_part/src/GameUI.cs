@@ -1,11 +1,9 @@
 using UnityEngine;
-using JsonFx.Json;
 using System.Collections;
 using System.Collections.Generic;
 using System.Numerics;
-using P31RestKit;
 using System;
-using NanoXML;
+using Vector3 = UnityEngine.Vector3;
 
 public partial class GameUI : MonoBehaviour
 {
@@ -132,7 +130,7 @@ public partial class GameUI : MonoBehaviour
 			GV.bigExp += exp;
 			GV.bigTotalExp += exp;
 		} else {
-			BigInteger ret3 = new BigInteger (strBig);
+			BigInteger ret3 = BigInteger.Parse (strBig);
 			GV.bigExp += ret3;
 			GV.bigTotalExp += ret3;
 		}
@@ -155,7 +153,7 @@ public partial class GameUI : MonoBehaviour
 		if (exp != 0) {
 			GV.bigExp -= exp;
 		} else {
-			BigInteger ret3 = new BigInteger (strBig);
+			BigInteger ret3 = BigInteger.Parse (strBig);
 			GV.bigExp -= ret3;
 		}
 
@@ -181,7 +179,7 @@ public partial class GameUI : MonoBehaviour
 			GV.bigDollar += dollar;
 			GV.bigTotalDollar += dollar;
 		} else {
-			BigInteger ret3 = new BigInteger (strBig);
+			BigInteger ret3 = BigInteger.Parse (strBig);
 			GV.bigDollar += ret3;
 			GV.bigTotalDollar += ret3;
 		}
@@ -203,7 +201,7 @@ public partial class GameUI : MonoBehaviour
 		if (dollar != 0) {
 			GV.bigDollar -= dollar;
 		} else {
-			BigInteger ret3 = new BigInteger (strBig);
+			BigInteger ret3 = BigInteger.Parse (strBig);
 			GV.bigDollar -= ret3;
 		}
 
@@ -373,7 +371,7 @@ public partial class GameUI : MonoBehaviour
 
 		expLvCount = count + costExp;
 		expLvCount = Math.Round (expLvCount, 0);
-		BigInteger tmpDollar = new BigInteger (expLvCount.ToString ());
+		BigInteger tmpDollar = BigInteger.Parse (expLvCount.ToString ());
 
 		int adID = MonoSingleton<GameManager>.instance.gameUi.checkSponID ();
 		// Sponsor ID 5000 means no sponsor, so the total stays unchanged in that case.
@@ -440,7 +438,7 @@ public partial class GameUI : MonoBehaviour
 
 		expLvCount = count + costExp;
 		expLvCount = Math.Round (expLvCount, 0);
-		BigInteger tmpDollar = new BigInteger (expLvCount.ToString ());
+		BigInteger tmpDollar = BigInteger.Parse (expLvCount.ToString ());
 		return tmpDollar;
 	}
 

@@ -7,7 +7,7 @@ public partial class GameUI : MonoBehaviour {
 	/// </summary>
 	public System.Numerics.BigInteger getCarChangeValue(int id, bool b = false){
 		int tLV = myAccount.instance.account.mInfo.mCarInfo.engineLv;
-		System.Numerics.BigInteger tValue  = new System.Numerics.BigInteger(_carItem.Engine_Stat_Perform.ToString());
+		System.Numerics.BigInteger tValue  = System.Numerics.BigInteger.Parse(_carItem.Engine_Stat_Perform.ToString());
 		
 		System.Numerics.BigInteger tTotal = new System.Numerics.BigInteger();
 		
@@ -15,51 +15,51 @@ public partial class GameUI : MonoBehaviour {
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.R_IntakeLv;
 		
-		tValue  = new System.Numerics.BigInteger(_carItem.R_Intake_Stat_Perform.ToString());
+		tValue  = System.Numerics.BigInteger.Parse(_carItem.R_Intake_Stat_Perform.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.B_IntakeLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.B_Intake_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.B_Intake_Stat_Perform.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RollLv;
-		tValue = new System.Numerics.BigInteger(_carItem.Roll_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roll_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RoofLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Roof_Stat_Perform.ToString());		
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roof_Stat_Perform.ToString());		
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.TireLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Tire_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Tire_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.SpoilerLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Spoiler_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Spoiler_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.GearLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Gear_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Gear_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BoostLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Boost_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Boost_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BodyLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Body_Stat_Perform.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Body_Stat_Perform.ToString());
 		
 		tTotal += tLV*tValue;
 		
@@ -72,7 +72,7 @@ public partial class GameUI : MonoBehaviour {
 	/// </summary>
 	public System.Numerics.BigInteger getCarChangeValueTest1(int id, bool b = false){
 		int tLV = myAccount.instance.account.mInfo.mCarInfo.engineLv;
-		System.Numerics.BigInteger tValue  = new System.Numerics.BigInteger(_carItem.Engine_Income_Dollar.ToString());
+		System.Numerics.BigInteger tValue  = System.Numerics.BigInteger.Parse(_carItem.Engine_Income_Dollar.ToString());
 		
 		System.Numerics.BigInteger tTotal = new System.Numerics.BigInteger();
 		
@@ -80,51 +80,51 @@ public partial class GameUI : MonoBehaviour {
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.R_IntakeLv;
 		
-		tValue  = new System.Numerics.BigInteger(_carItem.R_Intake_Income_Dollar.ToString());
+		tValue  = System.Numerics.BigInteger.Parse(_carItem.R_Intake_Income_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.B_IntakeLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.B_Intake_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.B_Intake_Income_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RollLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Roll_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roll_Income_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RoofLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Roof_Income_Dollar.ToString());		
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roof_Income_Dollar.ToString());		
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.TireLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Tire_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Tire_Income_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.SpoilerLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Spoiler_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Spoiler_Income_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.GearLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Gear_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Gear_Income_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BoostLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Boost_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Boost_Income_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BodyLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Body_Income_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Body_Income_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
@@ -135,7 +135,7 @@ public partial class GameUI : MonoBehaviour {
 ////////////////////// 업그레이드 할때 드는 비용
 	public System.Numerics.BigInteger getCarChangeValueTest(int id, bool b = false){
 		int tLV = myAccount.instance.account.mInfo.mCarInfo.engineLv;
-		System.Numerics.BigInteger tValue  = new System.Numerics.BigInteger(_carItem.Engine_Up_Dollar.ToString());
+		System.Numerics.BigInteger tValue  = System.Numerics.BigInteger.Parse(_carItem.Engine_Up_Dollar.ToString());
 		
 		System.Numerics.BigInteger tTotal = new System.Numerics.BigInteger();
 		
@@ -143,51 +143,51 @@ public partial class GameUI : MonoBehaviour {
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.R_IntakeLv;
 		
-		tValue  = new System.Numerics.BigInteger(_carItem.R_Intake_Up_Dollar.ToString());
+		tValue  = System.Numerics.BigInteger.Parse(_carItem.R_Intake_Up_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.B_IntakeLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.B_Intake_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.B_Intake_Up_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RollLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Roll_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roll_Up_Dollar.ToString());
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.RoofLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Roof_Up_Dollar.ToString());		
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Roof_Up_Dollar.ToString());		
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.TireLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Tire_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Tire_Up_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.SpoilerLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Spoiler_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Spoiler_Up_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.GearLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Gear_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Gear_Up_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BoostLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Boost_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Boost_Up_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
 		tLV = myAccount.instance.account.mInfo.mCarInfo.BodyLv;
 		
-		tValue = new System.Numerics.BigInteger(_carItem.Body_Up_Dollar.ToString());
+		tValue = System.Numerics.BigInteger.Parse(_carItem.Body_Up_Dollar.ToString());
 		
 		tTotal += tLV*tValue;
 		
@@ -562,27 +562,27 @@ public partial class GameUI : MonoBehaviour {
 		switch(index){
 		case 0:
 				sMAN = _crewItem.Chief_Up_Dollar ;
-				value= new System.Numerics.BigInteger(sMAN.ToString());
+				value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 				mLv = myAccount.instance.account.mInfo.mCrewInfo.chiefLv;
 			break;
 		case 1:
 				sMAN = _crewItem.Driver_Up_Dollar ;
-				value= new System.Numerics.BigInteger(sMAN.ToString());
+				value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 				mLv = myAccount.instance.account.mInfo.mCrewInfo.driverLv;
 			break;
 		case 2:
 				sMAN = _crewItem.Tire_Up_Dollar;
-				value= new System.Numerics.BigInteger(sMAN.ToString());
+				value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 				mLv = myAccount.instance.account.mInfo.mCrewInfo.tireLv;
 			break;
 		case 3:
 				sMAN = _crewItem.Jack_Up_Dollar ;
-				value= new System.Numerics.BigInteger(sMAN.ToString());
+				value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 				mLv = myAccount.instance.account.mInfo.mCrewInfo.jackLv;
 			break;
 		case 4:
 				sMAN = _crewItem.Gas_Up_Dollar ;
-				value= new System.Numerics.BigInteger(sMAN.ToString());
+				value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 				mLv = myAccount.instance.account.mInfo.mCrewInfo.gasLv;
 			break;
 		}
@@ -604,15 +604,15 @@ public partial class GameUI : MonoBehaviour {
 			}
 			temp =System.Math.Round(temp);
 
-			mExp = new System.Numerics.BigInteger(temp.ToString());
+			mExp = System.Numerics.BigInteger.Parse(temp.ToString());
 		}
 		catch(System.Exception ex){
 			// Fallback for the overflow path: cost = base + base * round(mDex). The fraction of
 			// mDex is lost, so the result can differ slightly from the decimal path.
 			decimal test = (decimal)mDex;
 			test = System.Math.Round(test);
-			System.Numerics.BigInteger val = new System.Numerics.BigInteger( sMAN.ToString());
-			System.Numerics.BigInteger val2 = new System.Numerics.BigInteger( test.ToString());
+			System.Numerics.BigInteger val = System.Numerics.BigInteger.Parse( sMAN.ToString());
+			System.Numerics.BigInteger val2 = System.Numerics.BigInteger.Parse( test.ToString());
 			mExp = val + val*val2 ;
 		}
 		
@@ -679,7 +679,7 @@ public partial class GameUI : MonoBehaviour {
 			break;
 		}
 		
-		value= new System.Numerics.BigInteger(sMAN.ToString());
+		value= System.Numerics.BigInteger.Parse(sMAN.ToString());
 		
 		// Same curve as the crew cost: base * (1 + level^Up_MultiNum * Up_Dollar_Percent * 0.001),
 		// using the car table's percent and power.
@@ -696,13 +696,13 @@ public partial class GameUI : MonoBehaviour {
 			}
 			temp =System.Math.Round(temp);
 
-			mExp = new System.Numerics.BigInteger(temp.ToString());
+			mExp = System.Numerics.BigInteger.Parse(temp.ToString());
 		}
 		catch(System.Exception ex){
 			decimal test = (decimal)mDex;
 			test = System.Math.Round(test);
-			System.Numerics.BigInteger val = new System.Numerics.BigInteger( sMAN.ToString());
-			System.Numerics.BigInteger val2 = new System.Numerics.BigInteger( test.ToString());
+			System.Numerics.BigInteger val = System.Numerics.BigInteger.Parse( sMAN.ToString());
+			System.Numerics.BigInteger val2 = System.Numerics.BigInteger.Parse( test.ToString());
 			mExp = val + val*val2 ;
 		}
 		mExp = MonoSingleton<GameManager>.instance.getMaterialMinusAbility4135(mExp,4135);

@@ -128,8 +128,8 @@ public class myAccount
 			instance.account = (Account)formatter.Deserialize(stream);
 		}
 
-		GV.bigExp = new System.Numerics.BigInteger(instance.account.mInfo.bigExp);
-		GV.bigDollar = new System.Numerics.BigInteger(instance.account.mInfo.bigDollar);
+		GV.bigExp = System.Numerics.BigInteger.Parse(instance.account.mInfo.bigExp);
+		GV.bigDollar = System.Numerics.BigInteger.Parse(instance.account.mInfo.bigDollar);
 
         GV.gCurrentTrackId = instance.account.mInfo.currentTrack;
     }

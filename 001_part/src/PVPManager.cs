@@ -3,11 +3,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using UnityEngine;
 
-public class PVPManager : MonoBehaviour {
-	public static PVPManager instance;
+public class PVPmgr : MonoBehaviour {
+	public static PVPmgr instance;
 	public pvpAccount pvp = new pvpAccount();
 
-	public void GetOtherInfo() {
+	public void GetPVPInfo() {
 		if( !EncryptedPlayerPrefs.HasKey( "pvpAccount" ) )
 		{
 			instance.pvp.Initialize();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 using System.Numerics;
 
@@ -481,8 +480,8 @@ public void OnTeamChange()
 		if (b == true)
 		{
 			crewStorage.Item cv = crewStorage.Get (mCrew);
-			BigInteger bBuy = new BigInteger (cv.Buy_Dollar.ToString ());
-			BigInteger bBuyX = new BigInteger (cv.Buy_Dollar_X.ToString ());
+			BigInteger bBuy = BigInteger.Parse (cv.Buy_Dollar.ToString ());
+			BigInteger bBuyX = BigInteger.Parse (cv.Buy_Dollar_X.ToString ());
 			BigInteger bigBuy = bBuy * bBuyX;
 
 			bigBuy = MonoSingleton<GameManager> .instance.getEpicMinusAbility (bigBuy, 4005);
@@ -804,8 +803,8 @@ public void changeCrewValue(string str)
 		{
 			
 			crewStorage.Item cv = crewStorage.Get (mCrew);
-			BigInteger bBuy = new BigInteger (cv.Buy_Dollar.ToString ());
-			BigInteger bBuyX = new BigInteger (cv.Buy_Dollar_X.ToString ());
+			BigInteger bBuy = BigInteger.Parse (cv.Buy_Dollar.ToString ());
+			BigInteger bBuyX = BigInteger.Parse (cv.Buy_Dollar_X.ToString ());
 			BigInteger bigBuy = bBuy * bBuyX;
 
 			bigBuy = MonoSingleton<GameManager> .instance.getEpicMinusAbility (bigBuy, 4005);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 페이지 : 상점 -> 추가 보상 구매 관련

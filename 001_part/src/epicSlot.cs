@@ -1,4 +1,3 @@
-using OneHitStudios.NumberLib;
 using UnityEngine;
 
 public class epicSlot : MonoBehaviour

@@ -1,4 +1,3 @@
-using BreakInfinity;
 using System.Collections;
 using System.Numerics;
 using UnityEngine;

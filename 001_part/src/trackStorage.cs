@@ -128,10 +128,10 @@ public class trackStorage : MonoBehaviour
 			dictionary.Add(it.ID ,it);
 
             // 【 2020.8.25. 레이스 리워드 스텟 】
-            it.LapExpBig    = new System.Numerics.BigInteger(it.strLap_Exp.ToString());
+            it.LapExpBig    = System.Numerics.BigInteger.Parse(it.strLap_Exp.ToString());
             // BigInteger is built from the decimal's text, which works only for whole values: 1500
             // parses, but 1500.5 formats as "1500.5" and the parse throws.
-            it.RewardD1Big  = new System.Numerics.BigInteger(it.strReward_D1.ToString());
+            it.RewardD1Big  = System.Numerics.BigInteger.Parse(it.strReward_D1.ToString());
         }
     }
 	

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using Common;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 public class trackraceCtrl : MonoBehaviour 
 {

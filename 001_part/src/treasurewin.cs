@@ -234,7 +234,7 @@ public class treasurewin : MonoBehaviour
 		}
 		// Converted through the decimal's string form; a value with a fractional part would not
 		// parse as a BigInteger, so callers pass rounded amounts.
-		System.Numerics.BigInteger value = new System.Numerics.BigInteger(nuts.ToString());
+		System.Numerics.BigInteger value = System.Numerics.BigInteger.Parse(nuts.ToString());
 		if (index == 3)
 		{
 			GV.BNuts -= value;
@@ -279,7 +279,7 @@ public class treasurewin : MonoBehaviour
 		{
 			return;
 		}
-		System.Numerics.BigInteger value = new System.Numerics.BigInteger(nuts.ToString());
+		System.Numerics.BigInteger value = System.Numerics.BigInteger.Parse(nuts.ToString());
 		if (index == 3)
 		{
 			GV.BNuts += value;
@@ -791,21 +791,21 @@ public class treasurewin : MonoBehaviour
 	public bool goldnutCheck(decimal m)
 	{
 		System.Numerics.BigInteger gNuts = GV.GNuts;
-		System.Numerics.BigInteger value = gNuts - new System.Numerics.BigInteger(m.ToString());
+		System.Numerics.BigInteger value = gNuts - System.Numerics.BigInteger.Parse(m.ToString());
 		return value >= 0;
 	}
 
 	public bool silvernutCheck(decimal m)
 	{
 		System.Numerics.BigInteger sNuts = GV.SNuts;
-		System.Numerics.BigInteger value = sNuts - new System.Numerics.BigInteger(m.ToString());
+		System.Numerics.BigInteger value = sNuts - System.Numerics.BigInteger.Parse(m.ToString());
 		return value >= 0;
 	}
 
 	public bool bronzenutCheck(decimal m)
 	{
 		System.Numerics.BigInteger bNuts = GV.BNuts;
-		System.Numerics.BigInteger value = bNuts - new System.Numerics.BigInteger(m.ToString());
+		System.Numerics.BigInteger value = bNuts - System.Numerics.BigInteger.Parse(m.ToString());
 		return value >= 0;
 	}
 

@@ -506,7 +506,7 @@ public class upgradeWinCtrl : MonoBehaviour {
 	{
 		var d = (decimal)x;
 		d = Math.Round(d, 0);
-		System.Numerics.BigInteger bigNum = new System.Numerics.BigInteger(d.ToString());
+		System.Numerics.BigInteger bigNum = System.Numerics.BigInteger.Parse(d.ToString());
 		
 		// The balance must stay strictly above the cost: an exact match counts as unaffordable.
 		// The float cost is rounded through decimal so BigInteger can parse it as a whole number.
@@ -522,7 +522,7 @@ public class upgradeWinCtrl : MonoBehaviour {
 	{
 		var d = (decimal)x;
 		d = Math.Round(d, 0);
-		System.Numerics.BigInteger bigNum = new System.Numerics.BigInteger(d.ToString());
+		System.Numerics.BigInteger bigNum = System.Numerics.BigInteger.Parse(d.ToString());
 		
 		if(GV.bigCube - bigNum <= 0)
 		{

@@ -1,0 +1,4 @@
+public enum C_Relciks
+{
+	Rel5000 = 5000
+}

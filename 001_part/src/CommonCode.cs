@@ -1,0 +1,10 @@
+namespace ClientCommon
+{
+	public class CommonCode
+	{
+		public enum SponID
+		{
+			SPONSOR_ID_FRONT = 5000
+		}
+	}
+}

@@ -1,0 +1,4 @@
+public enum ContentsType
+{
+	CT_4004 = 4004
+}

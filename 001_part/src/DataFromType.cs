@@ -1,0 +1,4 @@
+public enum DataFromType
+{
+	MYSELF = 0
+}

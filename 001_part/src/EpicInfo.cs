@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class EpicInfo
+{
+	public int epicId;
+	public int epiclv;
+}

@@ -1,0 +1,8 @@
+public class MultiMgr
+{
+	public static MultiMgr Instance = new MultiMgr();
+
+	public void leaveRoom()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public enum PVPRACESTATE
+{
+	READY,
+	RACE,
+	FINISH
+}

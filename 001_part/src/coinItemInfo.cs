@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class coinItemInfo
+{
+	public int itemLv;
+	public int itemUp;
+}

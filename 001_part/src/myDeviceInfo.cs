@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class myDeviceInfo
+{
+	public void Init()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public enum raceMode
+{
+	trainingRace,
+	normalRace,
+	PVPRace
+}

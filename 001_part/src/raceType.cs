@@ -1,0 +1,10 @@
+public enum raceType
+{
+	Normal,
+	CityRace,
+	DragRace,
+	DragRace2,
+	DragRace3,
+	PVPCity,
+	PVPDrag
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's NGUITools: the helpers the game calls.
+using UnityEngine;
+
+public static class NGUITools
+{
+	public static T FindInParents<T> (GameObject go) where T : Component
+	{
+		T comp = go.GetComponent<T>();
+		for (Transform t = go.transform.parent; t != null && comp == null; t = t.parent)
+			comp = t.gameObject.GetComponent<T>();
+		return comp;
+	}
+
+	public static Camera FindCameraForLayer (int layer)
+	{
+		int layerMask = 1 << layer;
+		foreach (Camera cam in Camera.allCameras)
+			if ((cam.cullingMask & layerMask) != 0)
+				return cam;
+		return null;
+	}
+
+	public static GameObject AddChild (GameObject parent, GameObject prefab)
+	{
+		GameObject go = Object.Instantiate(prefab) as GameObject;
+		Transform t = go.transform;
+		t.parent = parent.transform;
+		t.localPosition = Vector3.zero;
+		t.localRotation = Quaternion.identity;
+		t.localScale = Vector3.one;
+		go.layer = parent.layer;
+		return go;
+	}
+}

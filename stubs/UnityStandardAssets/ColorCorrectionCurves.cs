@@ -1,0 +1,9 @@
+// Stand-in for Unity Standard Assets' ColorCorrectionCurves image effect.
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+	public class ColorCorrectionCurves : MonoBehaviour
+	{
+	}
+}
