@@ -27,6 +27,9 @@ public class AccountManager : MonoSingleton<AccountManager>
 
 		myRes.instance = new myRes();
 		myRes.instance.GetMyResource();
+
+		OtherManger.instance = new OtherManger();
+		OtherManger.instance.GetOtherInfo();
 	}
 
 	public void StartLogin()
@@ -66,8 +69,10 @@ public class AccountManager : MonoSingleton<AccountManager>
 
 	IEnumerator sceneLoad(Action callback)
 	{
+		GV.gEntireLoad = false;
 		yield return null;
 		callback();
+		GV.gEntireLoad = true;
 	}
 
 	public void LobbySceneLoad(Action callback)
@@ -122,6 +127,13 @@ public class AccountManager : MonoSingleton<AccountManager>
 	{
 		myAccount.instance.SaveAccountInfo();
 		myRes.instance.SaveMyResource();
+		OtherManger.instance.saveOtherInfo();
+		PVPmgr.instance.saveOtherInfo();
+	}
+
+	void OnApplicationQuit()
+	{
+		SaveGameDatas();
 	}
 
 	public void SaveProgress(Action<bool> callback)

@@ -3,7 +3,10 @@ using System;
 [Serializable]
 public class OptionSetting
 {
+	public bool bSound;
+
 	public void Init()
 	{
+		bSound = true;
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class SoundManager : MonoBehaviour
 {
@@ -9,17 +8,9 @@ public class SoundManager : MonoBehaviour
 
 	public bool bSound = true;
 
-	Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-
 	AudioClip getClip(string clipName)
 	{
-		AudioClip clip;
-		if (!clips.TryGetValue(clipName, out clip))
-		{
-			clip = Resources.Load("Sound/" + clipName, typeof(AudioClip)) as AudioClip;
-			clips[clipName] = clip;
-		}
-		return clip;
+		return Resources.Load("Sound/" + clipName, typeof(AudioClip)) as AudioClip;
 	}
 
 	void play(string clipName)

@@ -119,7 +119,7 @@ public void setInitStatus()
 
 		cashBtn.transform.GetComponent<UIButton> ().onClick.Add (new EventDelegate (this, "OnBuySponsor"));
 		selectBtn.transform.GetComponent<UIButton> ().onClick.Add (new EventDelegate (this, "onSponsorSelect"));
-		restoreBtn.transform.GetComponent<UIButton> ().onClick.Add(new EventDelegate(this,"onResotre"));
+		restoreBtn.transform.GetComponent<UIButton> ().onClick.Add(new EventDelegate(this,"OnBuySponsor"));
 		int csid = myAccount.instance.account.mInfo.currentCrewId - 2000;
 		if (csid == 0) {
 			dots2.transform.GetChild (csid).GetChild (2).gameObject.SetActive (true);

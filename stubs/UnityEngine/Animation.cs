@@ -172,6 +172,8 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator()
 		{
+			if (states.Count == 0 && gameObject.placeholder)
+				this[gameObject.name].ToString();
 			return new List<AnimationState>(states).GetEnumerator();
 		}
 

@@ -24,6 +24,8 @@ namespace UnityEngine
 		internal static List<Invocation> invocations = new List<Invocation>();
 		internal static List<Object> pendingDestroy = new List<Object>();
 		static List<GameObject> loading;
+		static HashSet<Component> filled = new HashSet<Component>(ReferenceEqualityComparer.Instance);
+		static string sceneDir = "";
 
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static Dictionary<Type, Dictionary<string, MethodInfo>> messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
@@ -54,6 +56,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			invocations.Clear();
 			pendingDestroy.Clear();
+			filled.Clear();
 			Resources.loaded.Clear();
 			Time.m_time = 0;
 			Time.m_realtime = 0;
@@ -254,6 +257,12 @@ namespace UnityEngine
 			return method;
 		}
 
+		public static void Quit()
+		{
+			foreach (Component component in components.ToArray())
+				Call(component, "OnApplicationQuit");
+		}
+
 		internal static object Call(Component component, string message)
 		{
 			MethodInfo method = Message(component.GetType(), message);
@@ -379,29 +388,38 @@ namespace UnityEngine
 
 		public static void LoadScene(string dataDir)
 		{
-			loading = new List<GameObject>();
-			HashSet<Component> filled = new HashSet<Component>(ReferenceEqualityComparer.Instance);
+			sceneDir = dataDir;
+			FillAll(components.ToArray());
+			FlushDestroy();
+		}
+
+		internal static void FillAll(params Component[] start)
+		{
+			bool outer = loading == null;
+			if (outer)
+				loading = new List<GameObject>();
 			bool more = true;
 			while (more)
 			{
 				more = false;
 				foreach (Component component in components.ToArray())
 				{
-					if (IsGameType(component.GetType()) && filled.Add(component))
+					if ((Array.IndexOf(start, component) >= 0 || loading.Contains(component.gameObject)) && IsGameType(component.GetType()) && filled.Add(component))
 					{
-						Fill(component, dataDir);
+						Fill(component, sceneDir);
 						more = true;
 					}
 				}
 			}
+			if (!outer)
+				return;
 			List<GameObject> created = loading;
 			loading = null;
 			foreach (GameObject go in created)
 				go.SetActive(true);
-			FlushDestroy();
 		}
 
-		static bool IsGameType(Type type)
+		internal static bool IsGameType(Type type)
 		{
 			return type.Assembly != typeof(Engine).Assembly;
 		}
@@ -438,6 +456,9 @@ namespace UnityEngine
 					value = Activator.CreateInstance(type);
 				else
 					value = Blank(type, field.Name, false);
+				int children;
+				if (value is GameObject && arrayLengths.TryGetValue(component.GetType().Name + "." + field.Name, out children))
+					((GameObject)value).transform.GetChild(children - 1);
 				if (value != null)
 					field.SetValue(component, value);
 			}

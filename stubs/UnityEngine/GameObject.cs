@@ -59,6 +59,15 @@ namespace UnityEngine
 			return component;
 		}
 
+		Component AddPart(Type componentType)
+		{
+			Component component = AddComponentInternal(componentType);
+			if (Engine.IsGameType(componentType))
+				Engine.FillAll(component);
+			Engine.RefreshComponent(component);
+			return component;
+		}
+
 		internal Component AddComponentInternal(Type componentType)
 		{
 			Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -76,7 +85,7 @@ namespace UnityEngine
 					return (T)(object)component;
 			}
 			if (placeholder && CanAdd(typeof(T)))
-				return (T)(object)AddComponent(typeof(T));
+				return (T)(object)AddPart(typeof(T));
 			return default(T);
 		}
 
@@ -88,7 +97,7 @@ namespace UnityEngine
 					return component;
 			}
 			if (placeholder && CanAdd(type))
-				return AddComponent(type);
+				return AddPart(type);
 			return null;
 		}
 
@@ -137,7 +146,10 @@ namespace UnityEngine
 					found.Add((T)(object)component);
 			}
 			if (found.Count == 0 && placeholder && CanAdd(typeof(T)))
-				found.Add((T)(object)AddComponent(typeof(T)));
+			{
+				for (int i = 0; i < Engine.arrayLength; i++)
+					found.Add((T)(object)AddPart(typeof(T)));
+			}
 			return found.ToArray();
 		}
 

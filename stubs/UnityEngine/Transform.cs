@@ -18,7 +18,12 @@ namespace UnityEngine
 
 		public Transform parent
 		{
-			get { return m_parent; }
+			get
+			{
+				if (m_parent == null && gameObject.placeholder)
+					SetParent(Engine.Placeholder(name + " parent").transform, false);
+				return m_parent;
+			}
 			set { SetParent(value, true); }
 		}
 
