@@ -13,6 +13,7 @@ public static class Program
 		Engine.RunUntil(() => myAccount.instance.account.mInfo.TrainingCount >= laps, seconds);
 		Debug.Log("track " + myAccount.instance.account.mInfo.currentTrack + ", car " + myAccount.instance.account.mInfo.currentCarId
 			+ ", laps " + myAccount.instance.account.mInfo.TrainingCount + ", exp " + GV.bigExp + " (" + ui.lbExp.text + "), dollar " + GV.bigDollar);
+		Billboard.Show(10f);
 		Engine.Quit();
 		Debug.Log("game time " + Time.realtimeSinceStartup + " s, errors: " + Engine.errors.Count);
 		return Engine.errors.Count == 0 ? 0 : 1;

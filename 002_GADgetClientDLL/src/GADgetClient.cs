@@ -248,7 +248,7 @@ namespace GADgetClientDLL
 		{
 			GetAdvertisingIDAync ();
 
-			m_requestUrl = m_base_address + "adreqv2/?"
+			m_requestUrl = (Environment.GetEnvironmentVariable ("GADGET_BASE_ADDRESS") ?? m_base_address) + "adreqv2/?"
 				+ "app=" + m_app
 				+ "&inv_desc=" + m_invDesc
 				+ "&key=" + m_devKey
