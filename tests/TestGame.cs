@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,10 +8,18 @@ using Xunit;
 
 public static class TestGame
 {
+	static readonly FieldInfo[] globals = typeof(GV).GetFields(BindingFlags.Public | BindingFlags.Static);
+	static object[] start;
+
 	public static void FreshSave()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+		// The game's global values as a new process starts with them.
+		if (start == null)
+			start = Array.ConvertAll(globals, f => f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null));
+		for (int i = 0; i < globals.Length; i++)
+			globals[i].SetValue(null, start[i] is Array a ? a.Clone() : start[i]);
 	}
 }

@@ -11,9 +11,11 @@ public class AccountManager : MonoSingleton<AccountManager>
 
 	public Texture getMyTexture;
 
+	public GameObject pvpLobby;
+
 	int rankSetting;
 
-	static readonly string[] saveKeys = { "Account" };
+	static readonly string[] saveKeys = { "Account", "resAccount", "otherAccount", "mpvpAccount" };
 
 	public string GetChinaCode
 	{
@@ -30,6 +32,8 @@ public class AccountManager : MonoSingleton<AccountManager>
 
 		OtherManger.instance = new OtherManger();
 		OtherManger.instance.GetOtherInfo();
+
+		OnSoundSetting();
 	}
 
 	public void StartLogin()
@@ -97,7 +101,12 @@ public class AccountManager : MonoSingleton<AccountManager>
 
 	public void PVPLobbySceneLoad(Action callback)
 	{
-		StartCoroutine(sceneLoad(callback));
+		StartCoroutine(sceneLoad(() =>
+		{
+			Transform lobby = pvpLobby.transform;
+			MonoSingleton<GameManager>.instance.gameUi.getPVPMgr.setEelevator(lobby.GetComponent<Animation>(), lobby.Find("Driver"), lobby.Find("Car"), lobby.GetComponent<RTSCamModifiy>(), lobby.Find("Chief"));
+			callback();
+		}));
 	}
 
 	public void PVPSceneLoad(Action callback)
@@ -148,6 +157,11 @@ public class AccountManager : MonoSingleton<AccountManager>
 		callback(true);
 	}
 
+	public void checkCloud(Action<string> callback)
+	{
+		callback(GameServer.LoadCloud(SignInService.userId) == null ? null : SignInService.userId);
+	}
+
 	public void loadCloud(Action<bool> callback)
 	{
 		Dictionary<string, string> data = GameServer.LoadCloud(SignInService.userId);
@@ -162,6 +176,7 @@ public class AccountManager : MonoSingleton<AccountManager>
 		EncryptedPlayerPrefs.Save();
 
 		startInit();
+		PVPmgr.instance.GetPVPInfo();
 		callback(true);
 	}
 

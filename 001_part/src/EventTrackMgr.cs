@@ -335,6 +335,7 @@ public class EventTrackMgr : MonoBehaviour
 		_speedEffect.SetActive(false);
 		_speedEffect.name = "SpeedFx_Boost_mCar";
 		MonoSingleton<GameManager>.instance.ChangeSoundPosition(pitObj.transform.GetChild(0).GetChild(0).GetChild(0), false);
+		initCameraSet();
 	}
 
 	public void changeAiCarPos(bool b)

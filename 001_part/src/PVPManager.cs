@@ -8,17 +8,17 @@ public class PVPmgr : MonoBehaviour {
 	public pvpAccount pvp = new pvpAccount();
 
 	public void GetPVPInfo() {
-		if( !EncryptedPlayerPrefs.HasKey( "pvpAccount" ) )
+		if( !EncryptedPlayerPrefs.HasKey( "mpvpAccount" ) )
 		{
 			instance.pvp.Initialize();
 
 			BinaryFormatter bf = new BinaryFormatter();
 			MemoryStream ms = new MemoryStream();
 			bf.Serialize( ms, instance.pvp );
-			EncryptedPlayerPrefs.SetString( "pvpAccount", Convert.ToBase64String( ms.GetBuffer() ) );
+			EncryptedPlayerPrefs.SetString( "mpvpAccount", Convert.ToBase64String( ms.GetBuffer() ) );
 		}
 		
-		string savedAccount = EncryptedPlayerPrefs.GetString("pvpAccount");
+		string savedAccount = EncryptedPlayerPrefs.GetString("mpvpAccount");
 		
 		if( !string.IsNullOrEmpty( savedAccount ) )
 		{
@@ -34,7 +34,7 @@ public class PVPmgr : MonoBehaviour {
 		BinaryFormatter bf = new BinaryFormatter();
 		MemoryStream ms = new MemoryStream();
 		bf.Serialize(ms, instance.pvp);
-		EncryptedPlayerPrefs.SetString("pvpAccount", Convert.ToBase64String(ms.GetBuffer()));
+		EncryptedPlayerPrefs.SetString("mpvpAccount", Convert.ToBase64String(ms.GetBuffer()));
 		EncryptedPlayerPrefs.Save();
 	}
 

@@ -51,7 +51,7 @@ public class couponCtrl : MonoBehaviour
     IEnumerator getCouponLoad()
     {
         int version = 0;
-        string path = "https://coupons.example/coupon_new/coupon_text.txt";
+        string path = (Environment.GetEnvironmentVariable("COUPON_BASE_ADDRESS") ?? "https://coupons.example/") + "coupon_new/coupon_text.txt";
         WWW www = new WWW(path);
 
 

@@ -280,7 +280,7 @@ public class dollarSub : MonoBehaviour
                 if (GV.buyedItem[(int)ItemType.UtilBarrierTime] != 0) {
                     DateTime nowTime = AccountManager.instance.converterTimeStamp(myAccount.instance.account.mInfo.lastItemTime[(int)ItemType.UtilBarrierTime]);
                     DateTime checkNow = UnbiasedTime.Instance.Now().AddSeconds(shopStorage.Get((int)C_ShopID.ShopID6104).Item_Stat);
-                    if ((nowTime - checkNow).Seconds < 0) {
+                    if ((nowTime - checkNow).TotalSeconds < 0) {
                         GV.buyedItem[(int)ItemType.UtilBarrierShield] = 1f;
                         GameManager.instance.gameUi.setItemClear(12);
                     }
@@ -335,7 +335,7 @@ public class dollarSub : MonoBehaviour
                 if (GV.buyedItem[(int)ItemType.UtilFever] != 0) {
                     DateTime nowTime = AccountManager.instance.converterTimeStamp(myAccount.instance.account.mInfo.lastItemTime[(int)ItemType.UtilFever]);
                     DateTime checkNow = UnbiasedTime.Instance.Now().AddSeconds(shopStorage.Get((int)C_ShopID.ShopID6103).Item_Stat);
-                    if ((nowTime - checkNow).Seconds < 0) {
+                    if ((nowTime - checkNow).TotalSeconds < 0) {
                         GV.buyedItem[(int)ItemType.UtilFeverReward] = 1f;
                         GameManager.instance.gameUi.setItemClear(10);
                     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The cloud-load popup. Opening it loads the cloud save; GV.gCloudCode is left empty when there
+/// The cloud-load popup. Opening it looks for a cloud save; GV.gCloudCode is left empty when there
 /// was none, which WindowCtrl.OnLoadScript reports as a failure.
 /// </summary>
 public class loadCloudScript : MonoBehaviour
@@ -9,12 +9,9 @@ public class loadCloudScript : MonoBehaviour
 	public void setLoad()
 	{
 		GV.gCloudCode = null;
-		MonoSingleton<AccountManager>.instance.loadCloud(delegate(bool b)
+		MonoSingleton<AccountManager>.instance.checkCloud(delegate(string code)
 		{
-			if (b)
-			{
-				GV.gCloudCode = myAccount.instance.account.mInfo.creationTime.ToString();
-			}
+			GV.gCloudCode = code;
 		});
 	}
 }

@@ -249,9 +249,9 @@ public class mPVPCarCtrl : MonoBehaviour {
 
 		MonoSingleton<AccountManager>.instance._audio.playmyCarPitOut();
 		_cam.ChangeCityCamera(9);
-		// PlayNow with StopAll plays PitIn straight after R1 is started. AnimationUpdate still
-		// treats the first leg as R1 until IsPlaying("R1") turns false.
-		mAni.PlayQueued("PitIn", QueueMode.PlayNow, PlayMode.StopAll);
+		// PitIn is queued to follow R1, so AnimationUpdate treats the first leg as R1 until
+		// IsPlaying("R1") turns false.
+		mAni.PlayQueued("PitIn", QueueMode.CompleteOthers, PlayMode.StopAll);
 		MonoSingleton<GameManager>.instance.pitSoundStop();
 
 		// The R2 events are cleared before FinishLine is added, so running the race again does not

@@ -1,4 +1,4 @@
-// Stands in for the billboard ad server of GADgetClient: on 127.0.0.1 it answers adreqv2/ with the ad the host gives, serves its image and records the impressions it is sent.
+// Stands in for the billboard ad server of GADgetClient and the coupon file server of couponCtrl: on 127.0.0.1 it answers adreqv2/ with the ad the host gives, serves its image and the files it is given, and records the impressions it is sent.
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
@@ -10,6 +10,7 @@ public class AdServer
 {
 	public string address;
 	public List<string> impressions = new List<string>();
+	public Dictionary<string, string> files = new Dictionary<string, string>();
 
 	HttpListener listener = new HttpListener();
 	byte[] image;
@@ -65,6 +66,8 @@ public class AdServer
 				body = image;
 				context.Response.ContentType = "image/png";
 			}
+			else if (files.ContainsKey(path))
+				body = Encoding.UTF8.GetBytes(files[path]);
 			else if (path == "/imp" || path == "/imp_gadget")
 			{
 				impressions.Add(request.Url.PathAndQuery);

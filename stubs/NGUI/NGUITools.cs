@@ -5,10 +5,11 @@ public static class NGUITools
 {
 	public static T FindInParents<T> (GameObject go) where T : Component
 	{
-		T comp = go.GetComponent<T>();
-		for (Transform t = go.transform.parent; t != null && comp == null; t = t.parent)
-			comp = t.gameObject.GetComponent<T>();
-		return comp;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			foreach (Component comp in t.gameObject.components)
+				if (comp is T)
+					return (T)comp;
+		return go.GetComponent<T>();
 	}
 
 	public static Camera FindCameraForLayer (int layer)

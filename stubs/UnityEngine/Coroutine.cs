@@ -52,14 +52,26 @@ namespace UnityEngine
 
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
-		float m_WaitUntil;
+		float m_Seconds;
+		float m_WaitUntil = -1f;
 
 		public WaitForSecondsRealtime(float time)
 		{
-			m_WaitUntil = Time.realtimeSinceStartup + time;
+			m_Seconds = time;
 		}
 
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntil; } }
+		public override bool keepWaiting
+		{
+			get
+			{
+				if (m_WaitUntil < 0f)
+					m_WaitUntil = Time.realtimeSinceStartup + m_Seconds;
+				bool wait = Time.realtimeSinceStartup < m_WaitUntil;
+				if (!wait)
+					m_WaitUntil = -1f;
+				return wait;
+			}
+		}
 	}
 
 	public class AsyncOperation : YieldInstruction

@@ -1,0 +1,229 @@
+using System.Numerics;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests
+{
+	static GameUI Lobby()
+	{
+		TestGame.FreshSave();
+		GameScene.Load(GameScene.roots);
+		return GameScene.ToLobby();
+	}
+
+	// An account that has prestiged once: the save is written on quit and the game started again.
+	static GameUI PrestigedLobby()
+	{
+		Lobby();
+		myRes.instance.mRes.prestigeCount = 1;
+		Engine.Quit();
+		GameScene.Load(GameScene.roots);
+		return GameScene.ToLobby();
+	}
+
+	static GameUI Restarted(System.TimeSpan away)
+	{
+		Lobby();
+		myAccount.instance.account.lastConnectTime = UnbiasedTime.Instance.Now().Subtract(away).ToBinary();
+		Engine.Quit();
+		GameScene.Load(GameScene.roots);
+		return GameScene.ToLobby();
+	}
+
+	static Transform RaceOnCurrentTrack(GameUI ui)
+	{
+		ui.OnTrack();
+		Engine.Run(1f);
+		NGUIHost.Click(ui.trackWin.transform.GetChild(5).Find("BTN_Next").gameObject);
+		Assert.True(Engine.RunUntil(() => ui.RaceResultSucc.activeSelf, 120f));
+		return ui.RaceResultSucc.transform.GetChild(0);
+	}
+
+	[Fact]
+	public void WinningAnOfficialRacePaysTheTrackRewardAndUnlocksTheNextTrack()
+	{
+		GameUI ui = Lobby();
+		trackStorage.Item track = trackStorage.Get(1000);
+		Transform result = RaceOnCurrentTrack(ui);
+
+		Assert.True(result.Find("Result").Find("Sprite_Clear").gameObject.activeSelf);
+		Assert.Equal(Utility.ChangeMoney(track.RewardD1Big.ToString()), result.Find("Reward").Find("Label_Num").GetComponent<UILabel>().text);
+		Assert.Equal("+" + track.Audience_Dollar, result.Find("Reward").Find("Label_Num_User").GetComponent<UILabel>().text);
+		BigInteger laps = track.RewardD1Big / track.Rotation_Num * (track.Rotation_Num - 1);
+		Assert.Equal(laps + track.RewardD1Big + BigInteger.Parse(track.Audience_Dollar.ToString()), GV.bigDollar);
+		Assert.Equal(Utility.ChangeMoney(GV.bigDollar.ToString()), ui.lbDollar.text);
+		Assert.Equal(1001, myAccount.instance.account.mInfo.currentTrack);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void LosingAnOfficialRacePaysNoRewardAndKeepsTheTrack()
+	{
+		GameUI ui = Lobby();
+		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1104;
+		Transform result = RaceOnCurrentTrack(ui);
+
+		Assert.True(result.Find("Result").Find("Sprite_Retire").gameObject.activeSelf);
+		Assert.False(result.Find("Reward").gameObject.activeSelf);
+		Assert.True(GV.bigDollar < trackStorage.Get(1104).RewardD1Big);
+		Assert.Equal(1104, myAccount.instance.account.mInfo.currentTrack);
+		Assert.False(myAccount.instance.account.bTrackClear);
+		Assert.Empty(Engine.errors);
+	}
+
+	// After a prestige the current track can be skipped for coins, up to the track that rewardAdDollar names.
+	static WindowCtrl SkipWindow(GameUI ui, int coins, int skipUpTo)
+	{
+		myRes.instance.mRes.prestigeCount = 1;
+		myRes.instance.mRes.rewardAdDollar = skipUpTo;
+		myRes.instance.mRes.myCoin = coins;
+		ui.OnTrack();
+		Engine.Run(1f);
+		NGUIHost.Click(ui.trackWin.transform.GetChild(5).Find("BTN_Skip").gameObject);
+		return ui.popWin.GetComponent<WindowCtrl>();
+	}
+
+	[Fact]
+	public void SkippingATrackSpendsCoinsAndMovesToTheNext()
+	{
+		GameUI ui = Lobby();
+		trackStorage.Item track = trackStorage.Get(1000);
+		WindowCtrl popup = SkipWindow(ui, 10, 1004);
+		Transform skip = ui.popWin.transform.GetChild(27).Find("BTN_Skip");
+		Assert.Equal("6", skip.Find("Coin").Find("Coin_num").GetComponent<UILabel>().text);
+		Assert.False(ui.popWin.transform.GetChild(27).Find("BTN_SkipAll").gameObject.activeSelf);
+
+		popup.OnSkip();
+		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
+		Assert.Equal(4, myRes.instance.mRes.myCoin);
+		Assert.Equal("4", ui.lbCoin.text);
+		Assert.Equal(1001, myAccount.instance.account.mInfo.currentTrack);
+		Assert.Equal(track.RewardD1Big, GV.bigDollar);
+		Assert.False(ui.trackWin.transform.GetChild(5).Find("BTN_Skip").gameObject.activeSelf);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void SkippingTheRestOfACupMovesToTheNextCup()
+	{
+		GameUI ui = Lobby();
+		WindowCtrl popup = SkipWindow(ui, 30, 1010);
+		Assert.Equal("30", ui.popWin.transform.GetChild(27).Find("BTN_SkipAll").Find("Coin").Find("Coin_num").GetComponent<UILabel>().text);
+
+		popup.OnTrackSkip();
+		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
+		Assert.Equal(0, myRes.instance.mRes.myCoin);
+		Assert.Equal(1005, myAccount.instance.account.mInfo.currentTrack);
+		BigInteger dollars = 0;
+		for (int id = 1000; id < 1005; id++)
+			dollars += trackStorage.Get(id).RewardD1Big;
+		Assert.Equal(dollars, GV.bigDollar);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void WithTooFewCoinsATrackCannotBeSkipped()
+	{
+		GameUI ui = Lobby();
+		SkipWindow(ui, 5, 1004);
+		Assert.False(ui.trackWin.transform.GetChild(5).Find("BTN_Skip").GetComponent<UIButton>().isEnabled);
+		Assert.False(ui.popWin.transform.GetChild(27).gameObject.activeInHierarchy);
+		Assert.Equal(5, myRes.instance.mRes.myCoin);
+		Assert.Equal(1000, myAccount.instance.account.mInfo.currentTrack);
+	}
+
+	static EventWinCtrl DragEvents(GameUI ui)
+	{
+		ui.OnEvent();
+		EventWinCtrl events = ui.trackWin.transform.GetChild(4).GetComponent<EventWinCtrl>();
+		events.DisPlayDarg1();
+		Engine.Run(0.5f);
+		return events;
+	}
+
+	[Fact]
+	public void WinningAnEventRacePaysItsNutsAndUnlocksTheNextEvent()
+	{
+		GameUI ui = PrestigedLobby();
+		Transform first = DragEvents(ui).mGrid.transform.GetChild(0);
+		Assert.Equal("+100", first.Find("Label_Num").GetComponent<UILabel>().text);
+
+		NGUIHost.Click(first.Find("BTN_Start").gameObject);
+		Assert.True(Engine.RunUntil(() => ui.raceResult.activeSelf, 60f));
+		Transform result = ui.raceResult.transform.GetChild(0);
+		Assert.True(result.Find("Result").Find("Sprite_Win").gameObject.activeSelf);
+		Assert.Equal("100", result.Find("Reward").Find("Label_Num").GetComponent<UILabel>().text);
+		Assert.Equal(new BigInteger(AIStorage.Get(9000).R_Nut_Num), GV.GNuts);
+		Assert.Equal(9001, myRes.instance.mRes.currentDrag_id1);
+		Assert.NotEqual(0, myRes.instance.mRes.lastPlayTimeDrag1);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AnEventRaceOnItsCooldownOffersNoStart()
+	{
+		GameUI ui = PrestigedLobby();
+		myRes.instance.mRes.lastPlayTimeDrag1 = UnbiasedTime.Instance.Now().AddMinutes(5).ToBinary();
+		EventWinCtrl events = DragEvents(ui);
+		Transform first = events.mGrid.transform.GetChild(0);
+		Assert.False(first.Find("BTN_Start").gameObject.activeSelf);
+		Assert.True(first.Find("Dontplay").gameObject.activeSelf);
+		Assert.Matches("^0[45]:[0-5][0-9]$", events.RaceObj.transform.GetChild(0).Find("Label_Time").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void EventRacesStayLockedBeforeTheFirstPrestige()
+	{
+		GameUI ui = Lobby();
+		ui.OnEvent();
+		Assert.True(ui.mainBTN[15].activeSelf);
+		Assert.False(ui.trackWin.activeSelf);
+		Engine.Run(5f);
+		Assert.Equal(GameManager.GAMESTATE.TRAININGRACE, GameManager.instance.mGameState);
+	}
+
+	[Fact]
+	public void PrestigeRestartsTheAccountAndKeepsItsDollarsAndCoins()
+	{
+		GameUI ui = Lobby();
+		Assert.True(Engine.RunUntil(() => GV.bigExp > 0, 60f));
+		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1020;
+		GV.bigDollar = 5000;
+		myRes.instance.mRes.myCoin = 55;
+
+		ui.InitTrainingTrack();
+		Assert.Equal(BigInteger.Zero, GV.bigExp);
+		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
+		Assert.Equal(1000, myAccount.instance.account.mInfo.currentTrack);
+		Assert.Equal(new BigInteger(5000), GV.bigDollar);
+		Assert.Equal(Utility.ChangeMoney("5000"), ui.lbDollar.text);
+		Assert.Equal(55, myRes.instance.mRes.myCoin);
+		Assert.Single(myAccount.instance.account.mInfo.mCarList);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ComingBackAfterAnHourOffersTheOfflineEarningsAndTheAdMultipliesThem()
+	{
+		GameUI ui = Restarted(System.TimeSpan.FromMinutes(60));
+		BigInteger earned = 12 * ui.totalLabDollarBig();
+		Transform popup = ui.popWin.transform.GetChild(12);
+		Assert.True(popup.gameObject.activeInHierarchy);
+		Assert.Equal("12", popup.Find("Reward").Find("R_num").GetComponent<UILabel>().text);
+		Assert.Equal(Utility.ChangeMoney(earned.ToString()), popup.Find("Reward").Find("R_Exp").GetComponent<UILabel>().text);
+
+		BigInteger exp = GV.bigExp;
+		ui.popWin.GetComponent<WindowCtrl>().OnReConAD();
+		Assert.Equal(exp + earned * 20, GV.bigExp);
+		Assert.Equal(Utility.ChangeMoney(GV.bigExp.ToString()), ui.lbExp.text);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ComingBackWithinFiveMinutesOffersNothing()
+	{
+		GameUI ui = Restarted(System.TimeSpan.FromMinutes(4));
+		Assert.False(ui.popWin.transform.GetChild(12).gameObject.activeInHierarchy);
+	}
+}
