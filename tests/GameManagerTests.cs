@@ -5,17 +5,10 @@ using Xunit;
 
 public class GameManagerTests
 {
-	static GameUI Lobby()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	[Fact]
 	public void AnEpicLevelLowersTheNextCarsPrice()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		FieldInfo price = typeof(GameUI).GetField("carbuyDollar", BindingFlags.NonPublic | BindingFlags.Instance);
 		ui.changecarbuyDollar();
 		BigInteger full = (BigInteger)price.GetValue(ui);
@@ -31,7 +24,7 @@ public class GameManagerTests
 	[Fact]
 	public void ReachingAnAchievementGoalMakesItClaimable()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		subAchieveInfo track = myRes.instance.mRes.mAchieve.listSub[0];
 		GameManager.instance.increaseOtherAchievement(1, 1004);
 		Assert.False(track.breward);

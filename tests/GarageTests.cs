@@ -4,13 +4,6 @@ using Xunit;
 
 public class GarageTests
 {
-	static GameUI Lobby()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	static teamSlot TeamWindow(GameUI ui)
 	{
 		ui.OnTeam();
@@ -81,7 +74,7 @@ public class GarageTests
 	[Fact]
 	public void PressingAnUpgradeSpendsExpAndRaisesTheCarPartAndTheCrewMember()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 1000;
 		teamSlot team = TeamWindow(ui);
 		Transform part = team.transform.Find("Car_Stat/UpgradeSlots/Part_01");
@@ -107,7 +100,7 @@ public class GarageTests
 	[Fact]
 	public void AnUpgradeIsRefusedWithoutTheExpAndAtThePartsLimit()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myAccount.instance.account.mInfo.mCarInfo.engineLv = 20;
 		teamSlot team = TeamWindow(ui);
 		Transform full = team.transform.Find("Car_Stat/UpgradeSlots/Part_01");
@@ -129,7 +122,7 @@ public class GarageTests
 	[Fact]
 	public void AClassStepSpendsCoinsRaisesTheClassAndThePartLimits()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 1000;
 		myAccount.instance.account.mInfo.mCarInfo.engineLv = 20;
 		teamSlot team = TeamWindow(ui);
@@ -152,7 +145,7 @@ public class GarageTests
 	[Fact]
 	public void TheCarWindowOffersTheSameClassStep()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 1000;
 		CarChangeCtrl cars = CarWindow(ui);
 		Scroll(cars.gameObject, "Center", cars.mGrid, "3000");
@@ -170,7 +163,7 @@ public class GarageTests
 	[Fact]
 	public void NoClassStepWithoutTheCoinsOrAboveTheTopClass()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 50;
 		teamSlot team = TeamWindow(ui);
 		GameObject evo = team.transform.Find("Car_Stat/Default_info/BTN_Evo").gameObject;
@@ -193,7 +186,7 @@ public class GarageTests
 	[Fact]
 	public void ACarIsBoughtWithExpAndAnOwnedCarCanBeSelectedAgain()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 50000;
 		CarChangeCtrl cars = CarWindow(ui);
 		Scroll(cars.gameObject, "Center", cars.mGrid, "3001");
@@ -220,7 +213,7 @@ public class GarageTests
 	[Fact]
 	public void ACarIsNotSoldWithoutTheExp()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 19999;
 		CarChangeCtrl cars = CarWindow(ui);
 		Scroll(cars.gameObject, "Center", cars.mGrid, "3001");
@@ -235,7 +228,7 @@ public class GarageTests
 	[Fact]
 	public void ACrewIsBoughtWithExpAndAnOwnedCrewCanBeSelectedAgain()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 50000;
 		TeamChangeCtrl team = CrewWindow(ui);
 		GameObject grid = team.crewTeam.GetComponent<crewTeamCtrl>().mGrid;
@@ -258,7 +251,7 @@ public class GarageTests
 	[Fact]
 	public void ASponsorIsContractedForCoinsForItsPeriod()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 100;
 		TeamChangeCtrl team = CrewWindow(ui);
 		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), "5001");
@@ -276,7 +269,7 @@ public class GarageTests
 	[Fact]
 	public void CrewAndSponsorsAreRefusedWithoutExpCoinsOrPayment()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		TeamChangeCtrl team = CrewWindow(ui);
 		Scroll(team.gameObject, "Crew_Center", team.crewTeam.GetComponent<crewTeamCtrl>().mGrid, "2001");
 		Assert.False(team.btns[3].GetComponent<UIButton>().isEnabled);
@@ -296,7 +289,7 @@ public class GarageTests
 	[Fact]
 	public void ASponsorPaidForThroughBillingIsKept()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		TeamChangeCtrl team = CrewWindow(ui);
 		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), "5002");
 		BillingService.paid = true;
@@ -317,7 +310,7 @@ public class GarageTests
 	[Fact]
 	public void EpicUpgradesSpendDollarsAndRaiseTheirAbilities()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigDollar = 10000;
 		epicwin epic = EpicWindow(ui);
 		Transform engine = epic.set1.transform.Find("Epic_01");
@@ -340,7 +333,7 @@ public class GarageTests
 	[Fact]
 	public void EpicUpgradesAreRefusedWithoutDollarsAndAtTheirLimit()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.bigDollar = 1500;
 		myRes.instance.mRes.listEpicSet1[0].epiclv = 10;
 		epicwin epic = EpicWindow(ui);
@@ -359,7 +352,7 @@ public class GarageTests
 	[Fact]
 	public void AMaterialIsBoughtUpgradedAndSoldForNuts()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		GV.GNuts = GV.SNuts = GV.BNuts = 10000;
 		treasurewin shop = TreasureWindow(ui);
 		NGUIHost.Click(InventorySlot(shop, 0).Find("Own_Slot").gameObject);
@@ -388,7 +381,7 @@ public class GarageTests
 	[Fact]
 	public void TheInventoryGrowsAndTheOffersRefreshForCoins()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 1000;
 		treasurewin shop = TreasureWindow(ui);
 		NGUIHost.Click(InventorySlot(shop, 3).Find("Plus").gameObject);
@@ -413,7 +406,7 @@ public class GarageTests
 	[Fact]
 	public void AMaterialIsNotSoldWithoutTheNutsOrIntoAFullInventory()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		treasurewin shop = TreasureWindow(ui);
 		shop.OnMatBuy();
 		NGUIHost.Click(shop.matList.transform.GetChild(0).gameObject);

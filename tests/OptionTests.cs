@@ -6,13 +6,6 @@ using Xunit;
 
 public class OptionTests
 {
-	static GameUI Start()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	static GameUI Restart()
 	{
 		Engine.Quit();
@@ -51,7 +44,7 @@ public class OptionTests
 	[Fact]
 	public void CoinsAndPvpScoreAreThereAfterARestart()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		ui.OnCheat3();
 		ui.OnCheat6();
 
@@ -66,7 +59,7 @@ public class OptionTests
 	[Fact]
 	public void CloudSaveIsBroughtBackByCloudLoad()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		ui.OnCheat3();
 		CloudSave(ui);
 		Assert.False(ui.loadingWin.activeSelf);
@@ -88,7 +81,7 @@ public class OptionTests
 	[Fact]
 	public void CloudLoadWithoutACloudSaveChangesNothing()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		ui.OnCheat3();
 		CloudLoad(ui);
 		Assert.False(ui.loadingWin.activeSelf);
@@ -100,7 +93,7 @@ public class OptionTests
 	[Fact]
 	public void ChatButtonOpensTheChatWithAnEmptyLineAndBackClosesIt()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		UIInput line = ui.chatWin.transform.parent.Find("Input").GetComponent<UIInput>();
 		line.value = "hello";
 		NGUIHost.Click(ui.chatBtn);
@@ -117,7 +110,7 @@ public class OptionTests
 	[Fact]
 	public void SoundAndGraphicsSettingsApplyAndStayAfterARestart()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		AudioSource bgm = AccountManager.instance._audio.bgmSource;
 		Assert.True(bgm.isPlaying);
 		Assert.False(bgm.mute);
@@ -158,7 +151,7 @@ public class OptionTests
 	[Fact]
 	public void BackKeyClosesTheOpenWindowAndInTheLobbyOffersToQuit()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		ui.reTutorial();
 		Assert.True(ui.mainBTN[18].activeSelf);
 		PressEscape();
@@ -196,7 +189,7 @@ public class OptionTests
 	[Fact]
 	public void CheatButtonsGiveExpDollarsCoinsAndCubes()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		BigInteger expStep = BigInteger.Parse("10000000000000000000000000000000000");
 		BigInteger dollarStep = BigInteger.Parse("10000000000000000000000000");
 		ui.OnCheat1();
@@ -225,7 +218,7 @@ public class OptionTests
 	[Fact]
 	public void RankCheatsMoveThePvpScoreAndRankWithinTheirLimits()
 	{
-		Start();
+		TestGame.Lobby();
 		pvpAccount pvp = PVPmgr.instance.pvp;
 		GameManager.instance.gameUi.OnCheat5();
 		Assert.Equal(0, pvp.pvpRaceScore);

@@ -25,9 +25,7 @@ public class PvpTests
 	// Starts the game, goes from training into the PVP lobby and takes the first visit's gift.
 	static pvpmgr PvpLobby()
 	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		GameUI ui = GameScene.ToLobby();
+		GameUI ui = TestGame.Lobby();
 		ui.InitPVPLobbySetting();
 		Engine.RunUntil(() => ui.pvpObj.activeSelf && !ui.loadingWin.activeSelf, 10f);
 		ui.getPVPMgr.popWin.GetComponent<pvpPopCtrl>().OnOk();
@@ -54,9 +52,7 @@ public class PvpTests
 	[Fact]
 	public void TheLobbyWelcomesWithBadgesAndItsMenusOpenTheirWindows()
 	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		GameUI ui = GameScene.ToLobby();
+		GameUI ui = TestGame.Lobby();
 		ui.InitPVPLobbySetting();
 		Assert.True(Engine.RunUntil(() => ui.pvpObj.activeSelf && !ui.loadingWin.activeSelf, 10f));
 		pvpmgr pvp = ui.getPVPMgr;

@@ -4,17 +4,10 @@ using Xunit;
 
 public class RaceTests
 {
-	static GameUI Lobby()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	// An account that has prestiged once: the save is written on quit and the game started again.
 	static GameUI PrestigedLobby()
 	{
-		Lobby();
+		TestGame.Lobby();
 		myRes.instance.mRes.prestigeCount = 1;
 		Engine.Quit();
 		GameScene.Load(GameScene.roots);
@@ -23,7 +16,7 @@ public class RaceTests
 
 	static GameUI Restarted(System.TimeSpan away)
 	{
-		Lobby();
+		TestGame.Lobby();
 		myAccount.instance.account.lastConnectTime = UnbiasedTime.Instance.Now().Subtract(away).ToBinary();
 		Engine.Quit();
 		GameScene.Load(GameScene.roots);
@@ -42,7 +35,7 @@ public class RaceTests
 	[Fact]
 	public void WinningAnOfficialRacePaysTheTrackRewardAndUnlocksTheNextTrack()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		trackStorage.Item track = trackStorage.Get(1000);
 		Transform result = RaceOnCurrentTrack(ui);
 
@@ -59,7 +52,7 @@ public class RaceTests
 	[Fact]
 	public void LosingAnOfficialRacePaysNoRewardAndKeepsTheTrack()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1104;
 		Transform result = RaceOnCurrentTrack(ui);
 
@@ -86,7 +79,7 @@ public class RaceTests
 	[Fact]
 	public void SkippingATrackSpendsCoinsAndMovesToTheNext()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		trackStorage.Item track = trackStorage.Get(1000);
 		WindowCtrl popup = SkipWindow(ui, 10, 1004);
 		Transform skip = ui.popWin.transform.GetChild(27).Find("BTN_Skip");
@@ -106,7 +99,7 @@ public class RaceTests
 	[Fact]
 	public void SkippingTheRestOfACupMovesToTheNextCup()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		WindowCtrl popup = SkipWindow(ui, 30, 1010);
 		Assert.Equal("30", ui.popWin.transform.GetChild(27).Find("BTN_SkipAll").Find("Coin").Find("Coin_num").GetComponent<UILabel>().text);
 
@@ -124,7 +117,7 @@ public class RaceTests
 	[Fact]
 	public void WithTooFewCoinsATrackCannotBeSkipped()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		SkipWindow(ui, 5, 1004);
 		Assert.False(ui.trackWin.transform.GetChild(5).Find("BTN_Skip").GetComponent<UIButton>().isEnabled);
 		Assert.False(ui.popWin.transform.GetChild(27).gameObject.activeInHierarchy);
@@ -175,7 +168,7 @@ public class RaceTests
 	[Fact]
 	public void EventRacesStayLockedBeforeTheFirstPrestige()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		ui.OnEvent();
 		Assert.True(ui.mainBTN[15].activeSelf);
 		Assert.False(ui.trackWin.activeSelf);
@@ -186,7 +179,7 @@ public class RaceTests
 	[Fact]
 	public void PrestigeRestartsTheAccountAndKeepsItsDollarsAndCoins()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		Assert.True(Engine.RunUntil(() => GV.bigExp > 0, 60f));
 		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1020;
 		GV.bigDollar = 5000;

@@ -6,16 +6,9 @@ using Xunit;
 
 public class ShopTests
 {
-	static GameUI Lobby()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	static GameUI Shop(double coins)
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = coins;
 		ui.OnShop();
 		Engine.Frame();
@@ -247,7 +240,7 @@ public class ShopTests
 	[Fact]
 	public void ClaimingAReachedGoalPaysItsRewardAndMovesToTheNextMission()
 	{
-		GameUI ui = Lobby();
+		GameUI ui = TestGame.Lobby();
 		List<string> heard = new List<string>();
 		Action<string> log = Engine.log;
 		Engine.log = s => { heard.Add(s); log(s); };

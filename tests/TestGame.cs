@@ -22,4 +22,12 @@ public static class TestGame
 		for (int i = 0; i < globals.Length; i++)
 			globals[i].SetValue(null, start[i] is Array a ? a.Clone() : start[i]);
 	}
+
+	// A first start in a fresh save folder, up to the lobby.
+	public static GameUI Lobby()
+	{
+		FreshSave();
+		GameScene.Load(GameScene.roots);
+		return GameScene.ToLobby();
+	}
 }

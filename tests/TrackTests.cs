@@ -6,13 +6,6 @@ using Xunit;
 
 public class TrackTests
 {
-	static GameUI Start()
-	{
-		TestGame.FreshSave();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
-	}
-
 	static int Laps { get { return myAccount.instance.account.mInfo.TrainingCount; } }
 
 	static UISprite DurabilityGauge(GameUI ui)
@@ -23,7 +16,7 @@ public class TrackTests
 	[Fact]
 	public void AnIdleLapWearsTheCarAndShowsItsBonusForAMoment()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		CarInfo car = myAccount.instance.account.mInfo.mCarInfo;
 		int full = car.mDurability;
 		Assert.True(Engine.RunUntil(() => Laps == 1, 20f));
@@ -39,7 +32,7 @@ public class TrackTests
 	[Fact]
 	public void HoldingTheTapPadSpeedsTheCarUpAndItEasesOffOnRelease()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		GameObject pad = ui.mainBTN[6];
 		UILabel label = pad.GetComponent<touchCollider>().lbtime;
 		int laps = Laps;
@@ -63,7 +56,7 @@ public class TrackTests
 	[Fact]
 	public void TheBoostRunsForItsTimeAndBoughtItemsDoubleItsPowerAndTimeOrFireIt()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		BoxCollider boostIcon = ui.boostBtn.transform.Find("icon_On").GetComponent<BoxCollider>();
 		Assert.True(Engine.RunUntil(() => boostIcon.enabled, 30f));
 		float start = Time.time;
@@ -110,7 +103,7 @@ public class TrackTests
 	[Fact]
 	public void ABoostItemCannotBeBoughtWithoutTheCoins()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 50;
 		ui.OnBuyBoostPower();
 		Assert.True(ui.popWin.activeSelf);
@@ -127,7 +120,7 @@ public class TrackTests
 	[Fact]
 	public void TheGiftPaysOneOfItsRewardsAndShowsIt()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		Assert.True(Engine.RunUntil(() => ui.mainBTN[19].activeSelf, 70f));
 		BigInteger lap = ui.totalLabDollarBig();
 		BigInteger exp = GV.bigExp;
@@ -165,7 +158,7 @@ public class TrackTests
 	[Fact]
 	public void TappingTheBossAndTheBikePaysAThousandLapsOfExpAndTheBossOpensItsStorePage()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.prestigeCount = 1;
 		List<string> heard = new List<string>();
 		Action<string> log = Engine.log;
@@ -192,7 +185,7 @@ public class TrackTests
 	[Fact]
 	public void AWornOutCarPitsAndComesOutRepairedWithThePitExp()
 	{
-		GameUI ui = Start();
+		GameUI ui = TestGame.Lobby();
 		CarInfo car = myAccount.instance.account.mInfo.mCarInfo;
 		int full = car.mDurability;
 		GameObject pitButton = ui.rightBtn.transform.Find("Btns_PitStop").gameObject;

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static HashSet<int> mouseButtonsDown = new HashSet<int>();
 		static Vector3 m_mousePosition;
 
@@ -29,11 +28,6 @@ namespace UnityEngine
 			return keys.Contains(key);
 		}
 
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return keysDown.Contains(key);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return mouseButtonsDown.Contains(button);
@@ -41,13 +35,10 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool pressed)
 		{
-			if (pressed && keys.Add(key))
-				keysDown.Add(key);
-			if (!pressed)
-			{
+			if (pressed)
+				keys.Add(key);
+			else
 				keys.Remove(key);
-				keysDown.Remove(key);
-			}
 		}
 
 		public static void SetMouseButtonDown(int button, bool down)
@@ -65,7 +56,6 @@ namespace UnityEngine
 
 		static void EndFrame()
 		{
-			keysDown.Clear();
 			mouseButtonsDown.Clear();
 		}
 

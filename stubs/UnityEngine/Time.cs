@@ -15,7 +15,5 @@ namespace UnityEngine
 		public static float deltaTime { get { return m_deltaTime; } }
 		public static float unscaledDeltaTime { get { return m_unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)m_realtime; } }
-		public static float unscaledTime { get { return (float)m_realtime; } }
-		public static int frameCount { get { return m_frameCount; } }
 	}
 }
