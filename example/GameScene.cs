@@ -24,7 +24,6 @@ public static class GameScene
 		Engine.arrayLengths["invenWinCtrl.buttons"] = 12;
 		Engine.arrayLengths["cameraCtrl.cityCamera"] = 11;
 		Engine.arrayLengths["EventTrackMgr.pitCrewGroup"] = 4;
-		Engine.arrayLengths["CarChangeCtrl.mGrid"] = 24;
 		Engine.arrayLengths["crewTeamCtrl.mGrid"] = 8;
 		Engine.arrayLengths["sponTeamCtrl.mGrid"] = 5;
 		Engine.arrayLengths["treasurewin.slotPrefabs"] = 4;
@@ -96,7 +95,7 @@ public static class GameScene
 	// slot when it wakes, and teamSlot finds its own parts, so both fields stay empty), the epic
 	// window's two sets with their "Epic" slots, the treasure window (its scroll is built from the
 	// prefab when first shown), and the trigger at the centre of each picker, which reports the slot
-	// scrolled onto it.
+	// scrolled onto it. The car picker's grid holds its 24 slots, which the picker names after their cars.
 	static void GarageWindows(MainWinCtrl main)
 	{
 		main.teamWin.SetActive(false);
@@ -111,19 +110,20 @@ public static class GameScene
 		for (int i = 1; i <= 5; i++)
 			epic.set2.transform.Find("Epic_" + i.ToString("D2"));
 		main.epicWin.transform.Find("Treasure_Window").GetComponent<treasurewin>().matScroll = null;
+		Slots(main.carChangeWin.GetComponent<CarChangeCtrl>().mGrid.transform, 24, "icon_1", "Label_Name", "Ability_Stat", "Info_Selected", "Info_Locked", "Main_BG", "Class");
 		main.carChangeWin.transform.Find("Center").gameObject.AddComponent<carCollider>().mParent = main.carChangeWin;
 		main.teamChangeWin.transform.Find("Crew_Center").gameObject.AddComponent<crewCollider>().mParent = main.teamChangeWin;
 		main.teamChangeWin.transform.Find("Spon_Center").gameObject.AddComponent<sponCollider>().mParent = main.teamChangeWin;
 	}
 
-	// The track screen: the interface camera, the gift button and its popup and the pit's in and out
-	// banners (hidden until they come up), the tap pad under mainBTN[6], the pit-stop button, and the
-	// boost items' "On" marks, unlit until an item is bought.
+	// The track screen: the interface camera, the train info window, the tutorial, the gift button and
+	// its popup and the pit's in and out banners (hidden until they come up), the tap pad under
+	// mainBTN[6], the pit-stop button, and the boost items' "On" marks, unlit until an item is bought.
 	static void TrackButtons(GameUI ui)
 	{
 		new GameObject("UICamera").AddComponent<Camera>();
-		ui.mainBTN[19].SetActive(false);
-		ui.mainBTN[20].SetActive(false);
+		for (int i = 17; i <= 20; i++)
+			ui.mainBTN[i].SetActive(false);
 		ui.pitInLabel.SetActive(false);
 		ui.pitOutLabel.SetActive(false);
 		ui.mainBTN[6].GetComponent<touchCollider>();
@@ -210,17 +210,22 @@ public static class GameScene
 		}
 	}
 
-	// A race picker's track slots: each holds its parts (taken from the grid, which makes them on
-	// demand) and a collider, but no pvpTrackSlot, which the picker adds when it first fills them.
+	// A race picker's track slots, with a pvpTrackSlot added by the picker when it first fills them.
 	static void TrackSlots(GameObject scroll, int count)
 	{
-		Transform grid = scroll.transform.GetChild(0);
+		Slots(scroll.transform.GetChild(0), count, "Info_Locked", "RankGage", "Reward", "Reward_icon", "Sprite_Cup", "Label_LV", "Label_Rank", "Sprite_1");
+	}
+
+	// A picker's slots: each holds its parts (taken from the grid, which makes them on demand) and a
+	// collider, but not its slot script, which the picker adds.
+	static void Slots(Transform grid, int count, params string[] parts)
+	{
 		for (int i = 0; i < count; i++)
 		{
 			GameObject slot = new GameObject(i.ToString());
 			slot.transform.SetParent(grid, false);
 			slot.AddComponent<BoxCollider>();
-			foreach (string part in new[] { "Info_Locked", "RankGage", "Reward", "Reward_icon", "Sprite_Cup", "Label_LV", "Label_Rank", "Sprite_1" })
+			foreach (string part in parts)
 				grid.Find(part).SetParent(slot.transform, false);
 		}
 	}

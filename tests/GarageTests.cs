@@ -59,9 +59,9 @@ public class GarageTests
 		return GV.GNuts + GV.SNuts + GV.BNuts;
 	}
 
-	static void Scroll(GameObject window, string centre, GameObject grid, string slot)
+	static void Scroll(GameObject window, string centre, GameObject grid, int slot)
 	{
-		window.transform.Find(centre).gameObject.SendMessage("OnTriggerEnter", grid.transform.Find(slot).GetComponent<BoxCollider>());
+		window.transform.Find(centre).gameObject.SendMessage("OnTriggerEnter", grid.transform.GetChild(slot).GetComponent<BoxCollider>());
 	}
 
 	static void Hold(Transform button, float seconds)
@@ -148,7 +148,7 @@ public class GarageTests
 		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 1000;
 		CarChangeCtrl cars = CarWindow(ui);
-		Scroll(cars.gameObject, "Center", cars.mGrid, "3000");
+		Scroll(cars.gameObject, "Center", cars.mGrid, 0);
 		Assert.True(cars.btns[4].activeSelf);
 		NGUIHost.Click(cars.btns[4]);
 		ui.trackWin.GetComponent<trackraceCtrl>().OnUpgrade();
@@ -174,7 +174,7 @@ public class GarageTests
 		myRes.instance.mRes.myCoin = 1000;
 		myAccount.instance.account.mInfo.currentClassId = 3105;
 		CarChangeCtrl cars = CarWindow(ui);
-		Scroll(cars.gameObject, "Center", cars.mGrid, "3000");
+		Scroll(cars.gameObject, "Center", cars.mGrid, 0);
 		Assert.False(cars.btns[4].activeSelf);
 		NGUIHost.Click(cars.btns[4]);
 		Assert.False(ui.trackWin.activeSelf);
@@ -189,7 +189,7 @@ public class GarageTests
 		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 50000;
 		CarChangeCtrl cars = CarWindow(ui);
-		Scroll(cars.gameObject, "Center", cars.mGrid, "3001");
+		Scroll(cars.gameObject, "Center", cars.mGrid, 1);
 		Assert.Equal(Utility.ChangeMoney("20000"), cars.btns[1].transform.Find("Label_Num").GetComponent<UILabel>().text);
 		NGUIHost.Click(cars.btns[1]);
 		ui.popWin.GetComponent<WindowCtrl>().OnCoinOk();
@@ -201,7 +201,9 @@ public class GarageTests
 		Assert.Equal("3001", ui.getCarStorage.ID);
 		Assert.True(cars.labelUsed.activeSelf);
 
-		Scroll(cars.gameObject, "Center", cars.mGrid, "3000");
+		Scroll(cars.gameObject, "Center", cars.mGrid, 2);
+		Assert.Equal(Utility.ChangeMoney("30000"), cars.btns[1].transform.Find("Label_Num").GetComponent<UILabel>().text);
+		Scroll(cars.gameObject, "Center", cars.mGrid, 0);
 		Assert.True(cars.btns[3].activeSelf);
 		NGUIHost.Click(cars.btns[3]);
 		Assert.Equal(3000, myAccount.instance.account.mInfo.currentCarId);
@@ -216,7 +218,7 @@ public class GarageTests
 		GameUI ui = TestGame.Lobby();
 		GV.bigExp = 19999;
 		CarChangeCtrl cars = CarWindow(ui);
-		Scroll(cars.gameObject, "Center", cars.mGrid, "3001");
+		Scroll(cars.gameObject, "Center", cars.mGrid, 1);
 		Assert.False(cars.btns[1].GetComponent<UIButton>().isEnabled);
 		NGUIHost.Click(cars.btns[1]);
 		Assert.False(ui.popWin.activeSelf);
@@ -232,7 +234,7 @@ public class GarageTests
 		GV.bigExp = 50000;
 		TeamChangeCtrl team = CrewWindow(ui);
 		GameObject grid = team.crewTeam.GetComponent<crewTeamCtrl>().mGrid;
-		Scroll(team.gameObject, "Crew_Center", grid, "2001");
+		Scroll(team.gameObject, "Crew_Center", grid, 1);
 		Assert.Equal(Utility.ChangeMoney("20000"), team.btns[3].transform.Find("Label_Num").GetComponent<UILabel>().text);
 		NGUIHost.Click(team.btns[3]);
 		ui.trackWin.GetComponent<trackraceCtrl>().onBuyCrew();
@@ -241,7 +243,7 @@ public class GarageTests
 		Assert.Equal(2001, myAccount.instance.account.mInfo.currentCrewId);
 		Assert.True(team.labelUsed.activeSelf);
 
-		Scroll(team.gameObject, "Crew_Center", grid, "2000");
+		Scroll(team.gameObject, "Crew_Center", grid, 0);
 		NGUIHost.Click(team.btns[6]);
 		Assert.Equal(2000, myAccount.instance.account.mInfo.currentCrewId);
 		Assert.Same(myAccount.instance.account.mInfo.mCrewList[0], myAccount.instance.account.mInfo.mCrewInfo);
@@ -254,7 +256,7 @@ public class GarageTests
 		GameUI ui = TestGame.Lobby();
 		myRes.instance.mRes.myCoin = 100;
 		TeamChangeCtrl team = CrewWindow(ui);
-		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), "5001");
+		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), 0);
 		Assert.Equal("1:00", team.btns[4].transform.Find("Label").GetComponent<UILabel>().text);
 		NGUIHost.Click(team.btns[4]);
 		ui.popWin.GetComponent<WindowCtrl>().OnCoinOk();
@@ -271,10 +273,10 @@ public class GarageTests
 	{
 		GameUI ui = TestGame.Lobby();
 		TeamChangeCtrl team = CrewWindow(ui);
-		Scroll(team.gameObject, "Crew_Center", team.crewTeam.GetComponent<crewTeamCtrl>().mGrid, "2001");
+		Scroll(team.gameObject, "Crew_Center", team.crewTeam.GetComponent<crewTeamCtrl>().mGrid, 1);
 		Assert.False(team.btns[3].GetComponent<UIButton>().isEnabled);
 		NGUIHost.Click(team.btns[3]);
-		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), "5001");
+		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), 0);
 		Assert.False(team.btns[4].GetComponent<UIButton>().isEnabled);
 		NGUIHost.Click(team.btns[4]);
 		NGUIHost.Click(team.cashBtn);
@@ -291,7 +293,7 @@ public class GarageTests
 	{
 		GameUI ui = TestGame.Lobby();
 		TeamChangeCtrl team = CrewWindow(ui);
-		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), "5002");
+		Scroll(team.gameObject, "Spon_Center", SponsorGrid(team), 1);
 		BillingService.paid = true;
 		try
 		{

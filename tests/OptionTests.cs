@@ -152,6 +152,13 @@ public class OptionTests
 	public void BackKeyClosesTheOpenWindowAndInTheLobbyOffersToQuit()
 	{
 		GameUI ui = TestGame.Lobby();
+		ui.OnQuest();
+		Engine.Run(0.5f);
+		Assert.True(ui.mainBTN[17].activeSelf);
+		PressEscape();
+		Engine.Run(1f);
+		Assert.False(ui.mainBTN[17].activeSelf);
+
 		ui.reTutorial();
 		Assert.True(ui.mainBTN[18].activeSelf);
 		PressEscape();
