@@ -20,23 +20,16 @@ public class OptionTests
 		Input.SetKey(KeyCode.Escape, false);
 	}
 
-	// What the options window's cloud buttons do: confirm in the popup, cover the screen, then save or load.
 	static void CloudSave(GameUI ui)
 	{
-		ui.onUseCloud(b => { if (b) ui.SaveAction(() => AccountManager.instance.SaveProgress(ok => ui.SaveSuccess())); }, 1);
+		ui.OnCloudSave();
 		ui.popWin.GetComponent<WindowCtrl>().OnCoinOk();
 		Engine.Run(3f);
 	}
 
 	static void CloudLoad(GameUI ui)
 	{
-		ui.onUseCloud(b =>
-		{
-			if (b)
-				ui.LoadAction(() => AccountManager.instance.loadCloud(ok => { if (ok) ui.InitLoadTrainingTrack(); else ui.CloudFail(); }));
-			else
-				ui.CloudFail();
-		}, 0);
+		ui.OnCloudLoad();
 		ui.popWin.GetComponent<WindowCtrl>().OnLoadScript();
 		Engine.Run(3f);
 	}
@@ -61,13 +54,15 @@ public class OptionTests
 	{
 		GameUI ui = TestGame.Lobby();
 		ui.OnCheat3();
+		ui.OnCheat6();
 		CloudSave(ui);
 		Assert.False(ui.loadingWin.activeSelf);
 		Assert.Null(GameManager.instance.OnBack);
 
 		ui.OnCheat3();
+		ui.OnCheat5();
 		Assert.Equal((2000).ToString("N0"), ui.lbCoin.text);
-		ui.onUseCloud(b => { }, 0);
+		ui.OnCloudLoad();
 		ui.popWin.GetComponent<WindowCtrl>().OnBack();
 		Assert.Equal(2000, myRes.instance.mRes.myCoin);
 
@@ -75,6 +70,7 @@ public class OptionTests
 		Assert.False(ui.loadingWin.activeSelf);
 		Assert.Equal(1000, myRes.instance.mRes.myCoin);
 		Assert.Equal((1000).ToString("N0"), ui.lbCoin.text);
+		Assert.Equal(100, PVPmgr.instance.pvp.pvpRaceScore);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -437,6 +437,28 @@ public partial class GameUI : MonoBehaviour
         }
     }
 
+    public void OnCloudSave()
+    {
+        onUseCloud((bool b) =>
+        {
+            if (b)
+                SaveAction(() => MonoSingleton<AccountManager>.instance.SaveProgress((bool b1) => SaveSuccess()));
+        }, 1);
+    }
+
+    public void OnCloudLoad()
+    {
+        onUseCloud((bool b) =>
+        {
+            if (b)
+                LoadAction(() => MonoSingleton<AccountManager>.instance.loadCloud((bool b1) =>
+                {
+                    if (b1) InitLoadTrainingTrack();
+                    else CloudFail();
+                }));
+        }, 0);
+    }
+
     public void InitBtn()
     {
 
