@@ -14,11 +14,14 @@ public class RaceTests
 		return GameScene.ToLobby();
 	}
 
+	// A session of 2 hours, a quit, and a start again after the time away.
 	static GameUI Restarted(System.TimeSpan away)
 	{
 		TestGame.Lobby();
-		myAccount.instance.account.lastConnectTime = UnbiasedTime.Instance.Now().Subtract(away).ToBinary();
+		UnbiasedTime.offset = System.TimeSpan.FromHours(2);
+		Engine.Run(1f);
 		Engine.Quit();
+		UnbiasedTime.offset += away;
 		GameScene.Load(GameScene.roots);
 		return GameScene.ToLobby();
 	}
@@ -218,5 +221,6 @@ public class RaceTests
 	{
 		GameUI ui = Restarted(System.TimeSpan.FromMinutes(4));
 		Assert.False(ui.popWin.transform.GetChild(12).gameObject.activeInHierarchy);
+		Assert.Empty(Engine.errors);
 	}
 }

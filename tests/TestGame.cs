@@ -16,6 +16,7 @@ public static class TestGame
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+		UnbiasedTime.offset = TimeSpan.Zero;
 		// The game's global values as a new process starts with them.
 		if (start == null)
 			start = Array.ConvertAll(globals, f => f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null));

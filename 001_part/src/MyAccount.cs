@@ -151,7 +151,7 @@ public class myAccount
 	private void saveValue()
 	{
 
-		instance.account.mInfo.lastConnectTime = UnbiasedTime.Instance.Now().ToBinary();
+		instance.account.lastConnectTime = UnbiasedTime.Instance.Now().ToBinary();
 		instance.account.mInfo.gTrackCount = GV.gTrackCount;
 		instance.account.mInfo.gPitCount = GV.gPitCount;
 		instance.account.mInfo.currentTrack = GV.gCurrentTrackId;
