@@ -14,10 +14,13 @@ public class RaceTests
 		return GameScene.ToLobby();
 	}
 
-	// A session of 2 hours, a quit, and a start again after the time away.
+	// A start, a session of 2 hours, a quit, and a start again after the time away.
 	static GameUI Restarted(System.TimeSpan away)
 	{
 		TestGame.Lobby();
+		Engine.Quit();
+		GameScene.Load(GameScene.roots);
+		GameScene.ToLobby();
 		UnbiasedTime.offset = System.TimeSpan.FromHours(2);
 		Engine.Run(1f);
 		Engine.Quit();
