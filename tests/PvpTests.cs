@@ -17,7 +17,7 @@ public class PvpTests
 		}
 	}
 
-	static void NextRoll(int value)
+	internal static void NextRoll(int value)
 	{
 		typeof(Well512).GetField("random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Roll(value));
 	}

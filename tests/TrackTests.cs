@@ -118,7 +118,7 @@ public class TrackTests
 	}
 
 	[Fact]
-	public void TheGiftPaysOneOfItsRewardsAndShowsIt()
+	public void TheGiftPaysOneOfItsRewardsAndComesBackOnceItsPopUpIsTapped()
 	{
 		GameUI ui = TestGame.Lobby();
 		Assert.True(Engine.RunUntil(() => ui.mainBTN[19].activeSelf, 70f));
@@ -152,6 +152,19 @@ public class TrackTests
 		Assert.Equal(Utility.ChangeMoney(GV.bigExp.ToString()), ui.lbExp.text);
 		Assert.Equal(Utility.ChangeMoney(GV.bigDollar.ToString()), ui.lbDollar.text);
 		Assert.Equal(coins.ToString("N0"), ui.lbCoin.text);
+		if (ui.mainBTN[20].activeSelf)
+			NGUIHost.Click(ui.mainBTN[20]);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(Engine.RunUntil(() => ui.mainBTN[19].activeSelf, 60f));
+			PvpTests.NextRoll(9000);
+			ui.OnBonusBtnClick();
+			Assert.True(ui.mainBTN[20].activeSelf);
+			Engine.Run(1f);
+			NGUIHost.Click(ui.mainBTN[20]);
+			Assert.False(ui.mainBTN[20].activeSelf);
+		}
+		Assert.True(Engine.RunUntil(() => ui.mainBTN[19].activeSelf, 60f));
 		Assert.Empty(Engine.errors);
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Numerics;
 
 /// <summary>
-/// The bonus gift popup: shows the gift's amount and pays it.
+/// The bonus gift popup: shows the gift's amount and pays it, and closes when tapped.
 /// </summary>
 public class popUpGift : MonoBehaviour
 {
@@ -43,5 +43,10 @@ public class popUpGift : MonoBehaviour
 	{
 		transform.Find("Label_Num").GetComponent<UILabel>().text = amount;
 		gameObject.SetActive(true);
+	}
+
+	void OnClick()
+	{
+		gameObject.SetActive(false);
 	}
 }
