@@ -4,14 +4,12 @@ using Xunit;
 
 public class RaceTests
 {
-	// An account that has prestiged once: the save is written on quit and the game started again.
+	// An account that has prestiged once, at track 1016.
 	static GameUI PrestigedLobby()
 	{
-		TestGame.Lobby();
-		myRes.instance.mRes.prestigeCount = 1;
-		Engine.Quit();
-		GameScene.Load(GameScene.roots);
-		return GameScene.ToLobby();
+		GameUI ui = TestGame.Lobby();
+		TestGame.Prestige(ui, 1016);
+		return ui;
 	}
 
 	static GameUI Restarted(System.TimeSpan away)
@@ -64,11 +62,9 @@ public class RaceTests
 		Assert.Empty(Engine.errors);
 	}
 
-	// After a prestige the current track can be skipped for coins, up to the track that rewardAdDollar names.
-	static WindowCtrl SkipWindow(GameUI ui, int coins, int skipUpTo)
+	// After a prestige the current track can be skipped for coins, up to the track the prestige was made at.
+	static WindowCtrl SkipWindow(GameUI ui, int coins)
 	{
-		myRes.instance.mRes.prestigeCount = 1;
-		myRes.instance.mRes.rewardAdDollar = skipUpTo;
 		myRes.instance.mRes.myCoin = coins;
 		ui.OnTrack();
 		Engine.Run(1f);
@@ -79,12 +75,11 @@ public class RaceTests
 	[Fact]
 	public void SkippingATrackSpendsCoinsAndMovesToTheNext()
 	{
-		GameUI ui = TestGame.Lobby();
+		GameUI ui = PrestigedLobby();
 		trackStorage.Item track = trackStorage.Get(1000);
-		WindowCtrl popup = SkipWindow(ui, 10, 1004);
+		WindowCtrl popup = SkipWindow(ui, 10);
 		Transform skip = ui.popWin.transform.GetChild(27).Find("BTN_Skip");
 		Assert.Equal("6", skip.Find("Coin").Find("Coin_num").GetComponent<UILabel>().text);
-		Assert.False(ui.popWin.transform.GetChild(27).Find("BTN_SkipAll").gameObject.activeSelf);
 
 		popup.OnSkip();
 		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
@@ -99,8 +94,8 @@ public class RaceTests
 	[Fact]
 	public void SkippingTheRestOfACupMovesToTheNextCup()
 	{
-		GameUI ui = TestGame.Lobby();
-		WindowCtrl popup = SkipWindow(ui, 30, 1010);
+		GameUI ui = PrestigedLobby();
+		WindowCtrl popup = SkipWindow(ui, 30);
 		Assert.Equal("30", ui.popWin.transform.GetChild(27).Find("BTN_SkipAll").Find("Coin").Find("Coin_num").GetComponent<UILabel>().text);
 
 		popup.OnTrackSkip();
@@ -117,8 +112,8 @@ public class RaceTests
 	[Fact]
 	public void WithTooFewCoinsATrackCannotBeSkipped()
 	{
-		GameUI ui = TestGame.Lobby();
-		SkipWindow(ui, 5, 1004);
+		GameUI ui = PrestigedLobby();
+		SkipWindow(ui, 5);
 		Assert.False(ui.trackWin.transform.GetChild(5).Find("BTN_Skip").GetComponent<UIButton>().isEnabled);
 		Assert.False(ui.popWin.transform.GetChild(27).gameObject.activeInHierarchy);
 		Assert.Equal(5, myRes.instance.mRes.myCoin);
@@ -177,22 +172,39 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void PrestigeRestartsTheAccountAndKeepsItsDollarsAndCoins()
+	public void PrestigeRestartsTheAccountAndKeepsItsDollarsAndCoinsAndASecondOneOpensPvp()
 	{
 		GameUI ui = TestGame.Lobby();
-		Assert.True(Engine.RunUntil(() => GV.bigExp > 0, 60f));
-		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1020;
 		GV.bigDollar = 5000;
 		myRes.instance.mRes.myCoin = 55;
 
-		ui.InitTrainingTrack();
-		Assert.Equal(BigInteger.Zero, GV.bigExp);
-		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
+		TestGame.Prestige(ui, 1016);
 		Assert.Equal(1000, myAccount.instance.account.mInfo.currentTrack);
+		Assert.Equal(1, myRes.instance.mRes.prestigeCount);
+		Assert.Equal(1016, myRes.instance.mRes.rewardAdDollar);
 		Assert.Equal(new BigInteger(5000), GV.bigDollar);
 		Assert.Equal(Utility.ChangeMoney("5000"), ui.lbDollar.text);
 		Assert.Equal(55, myRes.instance.mRes.myCoin);
 		Assert.Single(myAccount.instance.account.mInfo.mCarList);
+		Assert.False(ui.getMainWindow.activeSelf);
+		Assert.Equal(GameManager.GAMESTATE.TRAININGRACE, GameManager.instance.mGameState);
+		Assert.False(ui.mainBTN[28].GetComponent<UIButton>().isEnabled);
+
+		TestGame.Prestige(ui, 1020);
+		Assert.Equal(2, myRes.instance.mRes.prestigeCount);
+		Assert.True(ui.mainBTN[28].GetComponent<UIButton>().isEnabled);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void BeforeTrack1015ThePrestigeButtonOpensNothing()
+	{
+		GameUI ui = TestGame.Lobby();
+		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = 1014;
+		ui.OnMain();
+		NGUIHost.Click(ui._mainWinCtrl.menuWin.transform.Find("Btn_Prestige").gameObject);
+		Assert.False(ui.popWin.activeSelf);
+		Assert.Equal(0, myRes.instance.mRes.prestigeCount);
 		Assert.Empty(Engine.errors);
 	}
 

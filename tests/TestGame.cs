@@ -30,4 +30,14 @@ public static class TestGame
 		GameScene.Load(GameScene.roots);
 		return GameScene.ToLobby();
 	}
+
+	// The player has reached the track and prestiges: the menu window's prestige button, then the pop-up's OK.
+	public static void Prestige(GameUI ui, int track)
+	{
+		myAccount.instance.account.mInfo.currentTrack = GV.gCurrentTrackId = track;
+		ui.OnMain();
+		NGUIHost.Click(ui._mainWinCtrl.menuWin.transform.Find("Btn_Prestige").gameObject);
+		ui.popWin.GetComponent<WindowCtrl>().OnPrestigeOk();
+		Assert.True(Engine.RunUntil(() => !ui.loadingWin.activeSelf, 30f));
+	}
 }

@@ -159,7 +159,7 @@ public class TrackTests
 	public void TappingTheBossAndTheBikePaysAThousandLapsOfExpAndTheBossOpensItsStorePage()
 	{
 		GameUI ui = TestGame.Lobby();
-		myRes.instance.mRes.prestigeCount = 1;
+		TestGame.Prestige(ui, 1016);
 		List<string> heard = new List<string>();
 		Action<string> log = Engine.log;
 		Engine.log = line => { heard.Add(line); log(line); };

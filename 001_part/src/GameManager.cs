@@ -269,6 +269,12 @@ public class GameManager : MonoSingleton<GameManager>
 
 	public PVPCarInfo getCurrentCarInfo(DataFromType from)
 	{
+		if (PVPmgr.instance.pvp.mListPVP.Count == 0)
+		{
+			PVPCarInfo car = new PVPCarInfo();
+			car.init();
+			return car;
+		}
 		return PVPmgr.instance.pvp.mListPVP[PVPmgr.instance.pvp.pvpMainCarIndex];
 	}
 

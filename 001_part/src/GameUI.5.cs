@@ -745,6 +745,7 @@ public partial class GameUI: MonoBehaviour {
 			}		
 
 			checkEventRaceLock(true);
+			GetComponent<GameUIOther>().PVPEnterCheck();
 
 			btnCheckPretige();
 			topRightSetting(true);

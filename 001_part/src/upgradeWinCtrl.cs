@@ -74,7 +74,7 @@ public class upgradeWinCtrl : MonoBehaviour {
 	void OnCarStats()
 	{
 		
-		PVPCarInfo carInfo = PVPmgr.instance.pvp.mListPVP[ PVPmgr.instance.pvp.pvpMainCarIndex ];
+		PVPCarInfo carInfo = MonoSingleton<GameManager>.instance.getCurrentCarInfo(0);
 		float totalPercent = carInfo.bodyLv+carInfo.engineLv+carInfo.bsTimeLv+carInfo.bsPowerLv+carInfo.gearBoxLv+carInfo.intakeLv+carInfo.tireLv;
 		// 155 is 5*25 + 2*15, the sum of every part's level cap, so a fully upgraded car reads
 		// 1.0; levels past a cap are not clamped here and can push it over 1.
