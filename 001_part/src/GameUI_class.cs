@@ -660,7 +660,7 @@ public partial class GameUI : MonoBehaviour {
 				sMAN = _carItem.Roof_Up_Dollar ;
 				mLv = myAccount.instance.account.mInfo.mCarInfo.RoofLv;
 			break;
-		// Case 7 below sets no result, so the spoiler always reports that it cannot be upgraded.
+		// Case 7 below is the spoiler part.
 		case 6:
 				sMAN = _carItem.Tire_Up_Dollar ;
 				mLv = myAccount.instance.account.mInfo.mCarInfo.TireLv;
@@ -872,6 +872,12 @@ public partial class GameUI : MonoBehaviour {
 		case 7:
 			limit = _carItem.Spoiler_Up_Limit;
 			level = myAccount.instance.account.mInfo.mCarInfo.SpoilerLv;
+			if(limit <= level){
+				irans =false;	
+			}
+			else{
+				irans = true;
+			}
 			break;
 		case 8:
 			limit = _carItem.Boost_Up_Limit;
