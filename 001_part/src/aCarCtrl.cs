@@ -93,6 +93,7 @@ public class aCarCtrl : CarControl
 	public void dragResume()
 	{
 		mAni["R1"].speed = tempSpeed;
+		aniSpeed = tempSpeed;
 		mAni["R1"].time = tempLength;
 		StartCoroutine("AniSpeedUpdate");
 		bWheel = true;
@@ -111,6 +112,9 @@ public class aCarCtrl : CarControl
 	{
 		StopCoroutine("StartRaceDelay");
 		StopCoroutine("PitAnimationPlay");
+		StopCoroutine("crewPitAniStart");
+		StopCoroutine("GasAction");
+		StopCoroutine("PitOutAnimation");
 		mAni["R1"].speed = 0f;
 		if (GV.mRaceType == raceType.CityRace)
 		{
