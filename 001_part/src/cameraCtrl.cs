@@ -125,14 +125,14 @@ public class cameraCtrl : MonoBehaviour {
 	/// </summary>
 	void OnDisable()
 	{
-		if(dragCamera.Length == 0){
+		if(dragCamera.Length != 0){
 			for(int i=0; i<dragCamera.Length; i++ ){
 				dragCamera[i].enabled = false;
 				dragCamera[i].GetComponent<AudioListener>().enabled = false;
 			}
 		}
 
-		if(cityCamera.Length == 0){
+		if(cityCamera.Length != 0){
 			for(int i=0; i<cityCamera.Length; i++ ){
 				cityCamera[i].enabled = false;
 				cityCamera[i].GetComponent<AudioListener>().enabled = false;
@@ -141,6 +141,7 @@ public class cameraCtrl : MonoBehaviour {
 
 		camCount = 0;
 		delta = 0;
+		bMoving = false;
 	}
 
 	/// <summary>
