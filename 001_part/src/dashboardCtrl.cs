@@ -244,6 +244,7 @@ public class dashboardCtrl : MonoBehaviour {
 		EarlyTr.localRotation = Quaternion.Euler(new Vector3(0f,0f,per));
 
 		spPerfect.fillAmount = 0f;
+		rpm_perfect = _pvpCar.rpm_perfect[1];
 		changeEarlyFillAmount();
 
 		mPressStatus = 1;
