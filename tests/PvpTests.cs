@@ -320,6 +320,19 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void ConfirmingTheFlagsWithoutATapKeepsTheFlag()
+	{
+		pvpmgr pvp = PvpLobby();
+		PVPmgr.instance.pvp.userFlag = "jp";
+		pvp.OnChangeflag(b => { });
+		Transform flags = pvp.popWin.transform.GetChild(2).Find("Flag_ScrollView").GetChild(0).GetChild(0);
+		Engine.Run(0.1f);
+		flags.GetComponent<flagCtrl>().OnChangeFlag();
+		Assert.Equal("jp", PVPmgr.instance.pvp.userFlag);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void ANicknameOfTwoToFourteenLettersCanBeTaken()
 	{
 		pvpmgr pvp = PvpLobby();

@@ -18,6 +18,7 @@ public class flagCtrl : MonoBehaviour
             if (string.Equals(strName, ut.gameObject.name))
             {
                 ut.GetChild(0).gameObject.SetActive(true);
+                mSelect = i;
             }
             else
             {
