@@ -163,6 +163,20 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void NoGoldCarComesBeforeOneIsPicked()
+	{
+		pvpmgr pvp = PvpLobby();
+		PVPmgr.instance.pvp.mBadgeCount = 1000;
+		invenWinCtrl garage = Garage(pvp);
+		NGUIHost.Click(garage.mainbuttons[3]);
+		NGUIHost.Click(garage.buttons[6]);
+		Assert.False(pvp.popWin.activeSelf);
+		NGUIHost.Click(garage.buttons[10]);
+		Assert.False(pvp.popWin.activeSelf);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void ComposingUsesUpTheMaterialCarsAndCanRaiseTheClass()
 	{
 		pvpmgr pvp = PvpLobby();

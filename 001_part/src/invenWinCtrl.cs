@@ -443,7 +443,7 @@ public class invenWinCtrl : MonoBehaviour
 			OnInvenCarFull();
 			return;
 		}
-		if (!MonoSingleton<GameManager>.instance.gameUi.checkCoin(GOLD_BUY_COIN))
+		if (GoldCarIndex == 0 || !MonoSingleton<GameManager>.instance.gameUi.checkCoin(GOLD_BUY_COIN))
 		{
 			return;
 		}
@@ -470,7 +470,7 @@ public class invenWinCtrl : MonoBehaviour
         }
         // Badges are held back only on a negative balance, so a balance exactly equal to the price
         // is enough.
-        if (PVPmgr.instance.pvp.mBadgeCount - GOLD_BUY_BADGE < 0)
+        if (GoldCarIndex == 0 || PVPmgr.instance.pvp.mBadgeCount - GOLD_BUY_BADGE < 0)
         {
             return;
         }
@@ -948,7 +948,7 @@ public class invenWinCtrl : MonoBehaviour
 			composeScroll.SetActive(false);
 			composeScroll = null;
 		}
-		composeCarIndex = 0;
+		composeCarIndex = -1;
 
 		lbPer.text = string.Format("{0}%", 0);
 		xPer = 0.0f;
@@ -1066,6 +1066,10 @@ public class invenWinCtrl : MonoBehaviour
 	/// </summary>
 	void OnUpLoad()
 	{
+		if(composeCarIndex == -1)
+		{
+			return;
+		}
 		int mChildCount = composeGrid.transform.childCount;
 		string compareStr = composeCarIndex.ToString("D2");
 		for (int i = 0; i < mChildCount; ++i)
