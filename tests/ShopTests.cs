@@ -149,6 +149,7 @@ public class ShopTests
 		itemSub items = Page<itemSub>(ui);
 		for (int i = 0; i < 4; i++)
 			Buy(ui, BuyButton(items.btns[i]));
+		Assert.Equal("10", Label(items.btnsItem[0].transform, "BTN_Buy/Label_Num").text);
 		for (int i = 0; i < 7; i++)
 			Buy(ui, BuyButton(items.btnsItem[i]));
 		Engine.Run(1f);

@@ -219,9 +219,13 @@ public class itemSub : MonoBehaviour
 		float num = 0f;
 		if (coinItemInfo.itemLv == 0)
 		{
-			this.lbCost2[idx].text = item.Up_Unit_Ratio.ToString("N0");
 			num = item.Up_Unit_Ratio;
+			if (idx < 6)
+			{
+				num *= 0.1f;
+			}
 			num = Mathf.Round(num);
+			this.lbCost2[idx].text = num.ToString("N0");
 			if (idx == 0)
 			{
 				this.spPer[idx].text = string.Format("{0}", coinItemInfo.itemUp);
@@ -254,6 +258,10 @@ public class itemSub : MonoBehaviour
 		else
 		{
 			num = item.Up_Unit_Ratio;
+			if (idx < 6)
+			{
+				num *= 0.1f;
+			}
 			// The price grows by 20% of the base for each level: base 100 at level 3 gives 100 +
 			// 60 = 160.
 			num += num * (float)coinItemInfo.itemLv * 0.2f;
@@ -588,7 +596,7 @@ public class itemSub : MonoBehaviour
 					// Clearing the stored time to 0 marks the slot free, which is the rule Start
 					// and initWin rely on.
 					myAccount.instance.account.mInfo.lastItemTime[i] = 0L;
-					this.btns[i].transform.Find("BTN_Buy").GetComponent<UIButton>().isEnabled = true;
+					this.btns[i].transform.Find("BTN_Buy").GetComponent<UIButton>().isEnabled = myRes.instance.mRes.myCoin - (double)shopStorage.Get(6000 + i).Up_Unit_Ratio >= 0.0;
 					this.btns[i].transform.Find("BTN_Buy").gameObject.SetActive(true);
 					GV.buyedItem[i] = 0f;
 				}
