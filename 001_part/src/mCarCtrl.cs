@@ -98,6 +98,7 @@ public class mCarCtrl : CarControl
     public void dragResume()
     {
         mAni["R1"].speed = tempSpeed;
+        aniSpeed = tempSpeed;
         mAni["R1"].time = tempLength;
         StartCoroutine("AniSpeedUpdate");
         bWheel = true;
@@ -111,7 +112,11 @@ public class mCarCtrl : CarControl
     public override void RaceEndCar()
     {
         StopCoroutine("StartRaceDelay");
+        StopCoroutine("StartRaceCityDelay");
         StopCoroutine("PitAnimationPlay");
+        StopCoroutine("crewPitAniStart");
+        StopCoroutine("GasAction");
+        StopCoroutine("PitOutAnimation");
 
         // R1 and R2 are frozen before mAni is nulled, because LateUpdate would otherwise keep
         // writing aniSpeed into them.
