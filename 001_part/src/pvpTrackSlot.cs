@@ -31,21 +31,14 @@ public class pvpTrackSlot : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only acts when b is true, and then flips Sprite_1's current state instead of setting it.
-	/// Passing false leaves it as it is. Two calls with true in a row cancel each other out.
+	/// Sets Sprite_1 active when b is true and inactive when b is false.
 	/// </summary>
 	void checkSpriteObj(bool b)
 	{
 
 		GameObject _o = this.transform.Find ("Sprite_1").gameObject;
 
-		if (b) {
-			if (_o.activeSelf) {
-				_o.SetActive (false);
-			} else if (!_o.activeSelf) {
-				_o.SetActive (true);
-			}
-		}
+		_o.SetActive (b);
 	}
 	
 
