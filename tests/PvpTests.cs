@@ -251,6 +251,20 @@ public class PvpTests
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void TireAndGearboxUpgradesCountInTheRace()
+	{
+		upgradeWinCtrl upgrades = Upgrades(out pvpmgr pvp, 1000);
+		NGUIHost.Click(PartButton(upgrades, 2, "BTN_Upgrade"));
+		NGUIHost.Click(PartButton(upgrades, 3, "BTN_Upgrade"));
+		StoredRival("d", "1", slowShifts, 0);
+		NGUIHost.Click(DragTrack(pvp, "0").DNextBtn);
+		PVPCarInfo car = PVPmgr.instance.pvp.mListPVP[0];
+		Assert.Equal(1f - 0.01f * car.classMinus, pvp.getPVPCarStatus.R_tireTime, 4);
+		Assert.Equal(0.001f * car.classAdd, pvp.getPVPCarStatus.rpm_decrease, 6);
+		Assert.Empty(Engine.errors);
+	}
+
 	// Upgrades the body to level 5, where it needs an evolution before it can go on.
 	static upgradeWinCtrl BodyAtLevelFive(out pvpmgr pvp)
 	{

@@ -503,9 +503,10 @@ public class pvpmgr : MonoBehaviour
         }
         if (mPressCnt != 10)
         {
-            if (mPressCnt == 5)
+            if (mPressCnt == 5 || mPressCnt == 6)
             {
                 subWin[0].SetActive(false);
+                subWin[6].SetActive(false);
             }            
             else
             {
@@ -1862,7 +1863,7 @@ public class pvpmgr : MonoBehaviour
         _pvpCar.R_Speed[9] = ((mCar.R_Speed_G9) * 0.001f) + tempAdd + tempAdd2;
 
         //타이어 정보
-        tempAdd = pCarInfo.bodyLv * (mCar.UP_BodyToTireTime * 0.001f) * pCarInfo.classMinus + pCarInfo.bodyLv * (mCar.UP_TireToTireTime * 0.001f) * pCarInfo.classMinus;
+        tempAdd = pCarInfo.bodyLv * (mCar.UP_BodyToTireTime * 0.001f) * pCarInfo.classMinus + pCarInfo.tireLv * (mCar.UP_TireToTireTime * 0.001f) * pCarInfo.classMinus;
         // Upgrades shorten tire time. It is floored at 0 so a large bonus cannot make it negative.
         _pvpCar.R_tireTime = (mCar.R_TireTime * 0.001f) - tempAdd;
         if (_pvpCar.R_tireTime < 0)
@@ -1935,7 +1936,7 @@ public class pvpmgr : MonoBehaviour
         _pvpCar.R2_gearTime = new float[10];
 
         //기어 rpm 감소
-        _pvpCar.rpm_decrease = pCarInfo.engineLv * mCar.UP_GearboxToShiftTime * pCarInfo.classAdd; //감소  * 사용 보정
+        _pvpCar.rpm_decrease = pCarInfo.gearBoxLv * mCar.UP_GearboxToShiftTime * pCarInfo.classAdd; //감소  * 사용 보정
 
         //스크류 보정
         int crewid = myAccount.instance.account.mInfo.mCrewInfo.crewID;
@@ -2014,7 +2015,7 @@ public class pvpmgr : MonoBehaviour
         _pvpACar.R_Speed[9] = ((mCar.R_Speed_G9) * 0.001f) + tempAdd + tempAdd2;
 
         //타이어 정보
-        tempAdd = carInfo.bodyLv * (mCar.UP_BodyToTireTime * 0.001f) * carInfo.classMinus + carInfo.bodyLv * (mCar.UP_TireToTireTime * 0.001f) * carInfo.classMinus;
+        tempAdd = carInfo.bodyLv * (mCar.UP_BodyToTireTime * 0.001f) * carInfo.classMinus + carInfo.tireLv * (mCar.UP_TireToTireTime * 0.001f) * carInfo.classMinus;
         _pvpACar.R_tireTime = (mCar.R_TireTime * 0.001f) - tempAdd;
         if (_pvpACar.R_tireTime < 0)
         {
@@ -2077,7 +2078,7 @@ public class pvpmgr : MonoBehaviour
         _pvpACar.rpm_perfect[10] = mCar.RPM_Perfect_R_10;
 
         //기어 rpm 감소
-        _pvpACar.rpm_decrease = carInfo.engineLv * mCar.UP_GearboxToShiftTime * carInfo.classAdd; //감소  * 사용 보정
+        _pvpACar.rpm_decrease = carInfo.gearBoxLv * mCar.UP_GearboxToShiftTime * carInfo.classAdd; //감소  * 사용 보정
 
         // Only generated rivals get these fixed shift times. Slot 0 is 0, gears past 5 hold -1,
         // and the times rise with each gear. Drag sets no R2 times. City sets both rounds plus a
