@@ -75,7 +75,7 @@ public class raceCarCtrl : MonoBehaviour
     }
     void setDelay()
     {
-        _isLerping = true;
+        startLerping();
     }
     /// <summary>
     /// The idx argument is not used here; the targets always match the odd-index row of
