@@ -86,7 +86,7 @@ public class rankPoint : MonoBehaviour
 
 	/// <summary>
 	/// m == 3 means the player reached the last lap; otherwise m is an AI whose row shifts down by
-	/// one when it shares the player's rank.
+	/// one when its index is at or above the player's rank.
 	/// </summary>
 	public void	checkLastLapTest(int m)
 	{
@@ -99,7 +99,7 @@ public class rankPoint : MonoBehaviour
 		}
 		else
 		{
-			if (myAccount.instance.account.mInfo.raceRank == m)
+			if (myAccount.instance.account.mInfo.raceRank <= m)
 			{
 				if (m == 0)
 				{
