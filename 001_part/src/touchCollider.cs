@@ -190,8 +190,9 @@ public class touchCollider : MonoBehaviour {
 
                         lbtime.text = string.Format("X{0:F2}",GV.gTapEpic1+1);
 
-                        // Leaves the label at the capped value. Update then runs the boost timer,
-                        // provided bOper was set.
+                        // Leaves the label at the capped value. Update then runs the boost timer.
+                        bTimeChk = false;
+                        bOper = true;
                         yield break;
                     }
                     else   // 캔슬제 리미트 숫자가 0 으로 오면.
