@@ -15,6 +15,9 @@ public class treasuerItem : MonoBehaviour {
 
 	void Awake () {
 
+		if (ownbtn != null) {
+			return;
+		}
 		var ChildCount = this.transform.childCount;
 		ownbtn = new UIButton[ChildCount];
 		plusbtn = new UIButton[ChildCount];
