@@ -35,6 +35,7 @@ namespace GADgetClientDLL
 		private bool m_viewAvilityFlag = false; //view 가시률 ok flag
 
 		private IEnumerator refreshLoop_coroutine = null;
+		private Texture2D m_adTexture = null;
 
 		public class Ixviro
 		{
@@ -82,15 +83,20 @@ namespace GADgetClientDLL
 
 			yield return www;
 
-			if (m_TargetMaterial != null && www.texture != null)
+			Texture2D tex = (m_TargetMaterial != null) ? www.texture : null;
+			if (m_TargetMaterial != null && tex != null)
 			{
 				foreach( GameObject go in m_TargetMaterial )
 				{	if( go == null )
 						continue;
-					if (go.GetComponent<MeshRenderer> ().material.mainTexture != www.texture) {
-						go.GetComponent<MeshRenderer> ().material.mainTexture = www.texture;
+					if (go.GetComponent<MeshRenderer> ().material.mainTexture != tex) {
+						go.GetComponent<MeshRenderer> ().material.mainTexture = tex;
 					}
 				}
+				if (m_adTexture != null && m_adTexture != tex)
+					Destroy (m_adTexture);
+				m_adTexture = tex;
+				ChkViewAvaility ();
 			}					
 		}
 
@@ -113,6 +119,7 @@ namespace GADgetClientDLL
 		void GetAdvertisingIDAync(){
 			Application.RequestAdvertisingIdentifierAsync ((advertisingId, trackingEnabled, error) => {
 				m_adid = advertisingId;
+				m_requestUrl = m_requestUrl.Replace("&adid=&", "&adid=" + m_adid + "&");
 				UnityEngine.Debug.Log( TAG + "advertisingId "+ m_adid + " " +  trackingEnabled + " " +error);
 			});
 		}
@@ -131,7 +138,7 @@ namespace GADgetClientDLL
 
 		private bool ChkNetwork()
 		{
-			if(Application.internetReachability.Equals(NetworkReachability.ReachableViaLocalAreaNetwork) )
+			if(!Application.internetReachability.Equals(NetworkReachability.NotReachable) )
 			{
 				return true;
 			}
@@ -165,7 +172,6 @@ namespace GADgetClientDLL
 							GetFromJson (www.text);
 
 							GetAD (m_ixviro.ad_url);
-							ChkViewAvaility ();
 
 						} catch (Exception e) {
 							UnityEngine.Debug.Log (TAG + "RefreshLoop error=" + e);
@@ -195,7 +201,7 @@ namespace GADgetClientDLL
 			Match m = regex.Match(input);
 			while (m.Success)
 			{
-				string val = m.Value + Environment.NewLine;
+				string val = m.Value;
 				val = val.Replace(def, "").Replace(" ","").Replace("\"","");
 
 				output += val;
