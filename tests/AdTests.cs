@@ -41,6 +41,14 @@ public class AdTests
 		Assert.False(Seen(8, new Vector3(4.8f, 0f, 5f), Vector3.zero, new Vector3(5f, 5f, 1f)));
 	}
 
+	[Fact]
+	public void ABillboardRolledOnScreenIsStillSeenFromTheFront()
+	{
+		Engine.Reset();
+		new GameObject("Camera").AddComponent<Camera>();
+		Assert.True(Seen(1, new Vector3(0f, 0f, 5f), new Vector3(0f, 0f, 10f), Vector3.one));
+	}
+
 	static bool Seen(int level, Vector3 position, Vector3 eulerAngles, Vector3 scale)
 	{
 		GameObject board = new GameObject("Billboard");

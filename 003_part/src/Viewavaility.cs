@@ -146,7 +146,7 @@ public class Viewavaility
         {
             worldP[i] = new Vector3(0f, 0f, 0f);
             // Eight empty children are created under the target. ISViewCheck calls Init only when
-            // the target has no children at all.
+            // the markers do not exist yet.
             p[i] = new GameObject("ViewAvilityPoint" + i);
             p[i].transform.parent = targetObject.transform;
         }
@@ -235,8 +235,8 @@ public class Viewavaility
     /// <returns>表示されているのかいないのか</returns>
     public bool ISViewCheck(GameObject targetObject)
     {
-        //子が0ならもう一度
-        if (targetObject.transform.childCount == 0) Init(targetObject);
+        //目印が無ければ作成
+        if (p[0] == null) Init(targetObject);
         for (int i = 0; i < 8; i++)
         {
             // The markers are re-parented and re-placed on every check, so the same instance can
@@ -526,8 +526,8 @@ public class Viewavaility
     private float SSS(float p, float a, float b, float c)
     {
         // Heron's formula. Example: sides 3, 4 and 5 give p = 6 and sqrt(6·3·2·1) = 6. Rounding
-        // can make the product slightly negative for a flat triangle, and then Sqrt gives NaN.
-        return Mathf.Sqrt(p * (p - a) * (p - b) * (p - c));
+        // can make the product slightly negative for a flat triangle, so it is held at zero first.
+        return Mathf.Sqrt(Mathf.Max(0f, p * (p - a) * (p - b) * (p - c)));
     }
     /// <summary>
     /// xが０未満だった場合０を返し、ｗより大きかった場合ｗを返し、それ以外はｘを返す
