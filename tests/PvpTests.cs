@@ -163,6 +163,20 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void NoGoldCarComesBeforeOneIsPicked()
+	{
+		pvpmgr pvp = PvpLobby();
+		PVPmgr.instance.pvp.mBadgeCount = 1000;
+		invenWinCtrl garage = Garage(pvp);
+		NGUIHost.Click(garage.mainbuttons[3]);
+		NGUIHost.Click(garage.buttons[6]);
+		Assert.False(pvp.popWin.activeSelf);
+		NGUIHost.Click(garage.buttons[10]);
+		Assert.False(pvp.popWin.activeSelf);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void ComposingUsesUpTheMaterialCarsAndCanRaiseTheClass()
 	{
 		pvpmgr pvp = PvpLobby();
@@ -234,6 +248,20 @@ public class PvpTests
 		NGUIHost.Click(PartButton(upgrades, 0, "BTN_Upgrade"));
 		Assert.Equal(0, PVPmgr.instance.pvp.mListPVP[0].bodyLv);
 		Assert.Equal(100, GV.bigCube);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TireAndGearboxUpgradesCountInTheRace()
+	{
+		upgradeWinCtrl upgrades = Upgrades(out pvpmgr pvp, 1000);
+		NGUIHost.Click(PartButton(upgrades, 2, "BTN_Upgrade"));
+		NGUIHost.Click(PartButton(upgrades, 3, "BTN_Upgrade"));
+		StoredRival("d", "1", slowShifts, 0);
+		NGUIHost.Click(DragTrack(pvp, "0").DNextBtn);
+		PVPCarInfo car = PVPmgr.instance.pvp.mListPVP[0];
+		Assert.Equal(1f - 0.01f * car.classMinus, pvp.getPVPCarStatus.R_tireTime, 4);
+		Assert.Equal(0.001f * car.classAdd, pvp.getPVPCarStatus.rpm_decrease, 6);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -316,6 +344,19 @@ public class PvpTests
 		pvp.OnRank();
 		Engine.Run(0.1f);
 		Assert.Equal("kr", pvp.subWin[4].GetComponent<rankWinCtrl>().localBtn.transform.Find("icon_1").GetComponent<UISprite>().spriteName);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ConfirmingTheFlagsWithoutATapKeepsTheFlag()
+	{
+		pvpmgr pvp = PvpLobby();
+		PVPmgr.instance.pvp.userFlag = "jp";
+		pvp.OnChangeflag(b => { });
+		Transform flags = pvp.popWin.transform.GetChild(2).Find("Flag_ScrollView").GetChild(0).GetChild(0);
+		Engine.Run(0.1f);
+		flags.GetComponent<flagCtrl>().OnChangeFlag();
+		Assert.Equal("jp", PVPmgr.instance.pvp.userFlag);
 		Assert.Empty(Engine.errors);
 	}
 
