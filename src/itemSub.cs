@@ -216,14 +216,14 @@ public class itemSub : MonoBehaviour
 			}
 			myRes.instance.SaveMyResource();
 		}
-		float num = 0f;
+		// Rows 0 to 5 cost a tenth of the base, as their buy handlers charge; row 6 costs the base.
+		float num = item.Up_Unit_Ratio;
+		if (idx < 6)
+		{
+			num *= 0.1f;
+		}
 		if (coinItemInfo.itemLv == 0)
 		{
-			num = item.Up_Unit_Ratio;
-			if (idx < 6)
-			{
-				num *= 0.1f;
-			}
 			num = Mathf.Round(num);
 			this.lbCost2[idx].text = num.ToString("N0");
 			if (idx == 0)
@@ -257,11 +257,6 @@ public class itemSub : MonoBehaviour
 		}
 		else
 		{
-			num = item.Up_Unit_Ratio;
-			if (idx < 6)
-			{
-				num *= 0.1f;
-			}
 			// The price grows by 20% of the base for each level: base 100 at level 3 gives 100 +
 			// 60 = 160.
 			num += num * (float)coinItemInfo.itemLv * 0.2f;

@@ -84,7 +84,7 @@ namespace GADgetClientDLL
 			yield return www;
 
 			Texture2D tex = (m_TargetMaterial != null) ? www.texture : null;
-			if (m_TargetMaterial != null && tex != null)
+			if (tex != null)
 			{
 				foreach( GameObject go in m_TargetMaterial )
 				{	if( go == null )
