@@ -491,7 +491,7 @@ public partial class GameUI : MonoBehaviour
             if (mSponid != 5000)
             {
                 float te = sponStorage.Get(mSponid).C_Stat_Add_Dollar + MonoSingleton<GameManager>.instance.getMaterialAbility(4105);
-                // The bonus is stored as a fraction, so 0.25 is shown as +25%.
+                // The rate is shown in percent, so 1.25 is shown as +125%.
                 temp.Find("Label_Exp_Sponsor").GetComponent<UILabel>().text = string.Format("+{0}%", Utility.ChangeMoney((te * 100f).ToString()));
             }
             else temp.Find("Label_Exp_Sponsor").GetComponent<UILabel>().text = string.Format("+{0}%", 0);

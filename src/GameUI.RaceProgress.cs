@@ -473,9 +473,9 @@ public partial class GameUI : MonoBehaviour
 
                 int gTempSpId = checkSponID();
 
-                // With a non-front sponsor, mPromo2 holds only the sponsor share, and the later
-                // percentage steps build on that. With the front sponsor, mPromo1 stays 0 and
-                // those steps build on the base reward.
+                // With a non-front sponsor, mPromo2 is the base reward times the sponsor's rate
+                // (1.1 pays 110%), and the later percentage steps build on that. With the front
+                // sponsor, mPromo1 stays 0 and those steps build on the base reward.
                 if (gTempSpId != (int)ClientCommon.CommonCode.SponID.SPONSOR_ID_FRONT)
                 {
                     float mSponPercent = (sponStorage.Get(gTempSpId)).C_Stat_Add_Dollar + MonoSingleton<GameManager>.instance.getMaterialAbility( (int) mySkill.CDefine.AbilityID.Add_Dollar );

@@ -265,6 +265,14 @@ public class GarageTests
 		Engine.Frame();
 		Assert.True(team.btns[5].activeSelf);
 		Assert.Equal("0:59", team.btns[5].transform.Find("Label_Time").GetComponent<UILabel>().text);
+
+		// a win pays the track reward at the sponsor's rate
+		trackStorage.Item track = trackStorage.Get(1000);
+		Transform reward = RaceTests.RaceOnCurrentTrack(ui).Find("Reward");
+		BigInteger sponsored = track.RewardD1Big * 110 / 100;
+		Assert.Equal("+" + Utility.ChangeMoney(sponsored.ToString()), reward.Find("Label_Num_Sponsor").GetComponent<UILabel>().text);
+		BigInteger laps = track.RewardD1Big / track.Rotation_Num * (track.Rotation_Num - 1);
+		Assert.Equal(laps + sponsored + BigInteger.Parse(track.Audience_Dollar.ToString()), GV.bigDollar);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -27,7 +27,7 @@ public class RaceTests
 		return GameScene.ToLobby();
 	}
 
-	static Transform RaceOnCurrentTrack(GameUI ui)
+	internal static Transform RaceOnCurrentTrack(GameUI ui)
 	{
 		ui.OnTrack();
 		Engine.Run(1f);
